@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace CoinRush.Components {
+	/// <summary>
+	/// Marker component with no behaviour.
+	/// </summary>
+	public class SegmentEnd : MonoBehaviour {
+	
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace CoinRush.Components
+{
+	/// <summary>
+	/// Marker component with no behaviour.
+	/// </summary>
+	public class SegmentStart : MonoBehaviour {
+	
+	}
+}

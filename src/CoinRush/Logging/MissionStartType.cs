@@ -1,0 +1,12 @@
+namespace CoinRush.Logging
+{
+    /// <summary>
+    /// AfterRevive corresponds to the Revive start type of a run.
+    /// </summary>
+    public enum MissionStartType
+    {
+        New,
+        AfterRevive,
+        Replay,
+    }
+}

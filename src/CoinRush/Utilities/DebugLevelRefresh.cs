@@ -1,0 +1,19 @@
+using CoinRush.Components;
+using UnityEngine;
+
+namespace CoinRush.Utilities
+{
+    public static class DebugLevelRefresh
+    {
+        public static void Perform()
+        {
+            Debug.Log($"DebugLevelRefresh::Performing");
+            var level_layout = RunManager.Instance.GetComponent<LevelLayoutManager>();
+            // Checked before InitializeForRun; on a first run the new end segment is destroyed,
+            // otherwise the previous one.
+            bool is_first = level_layout.EndSegment == null;
+            level_layout.InitializeForRun();
+            Object.Destroy(is_first ? level_layout.EndSegment.gameObject : level_layout.PreviousEndSegment.gameObject);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace GooglePlayGames.BasicApi
+{
+    // Class/Interface(s)
+    public enum DataSource
+    {
+        /// <summary>
+        /// Zero is the default, so an unset source reads from the cache first.
+        /// </summary>
+        ReadCacheOrNetwork = 0,
+        ReadNetworkOnly = 1,
+    }
+}

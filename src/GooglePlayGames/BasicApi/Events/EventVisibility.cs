@@ -1,0 +1,12 @@
+namespace GooglePlayGames.BasicApi.Events
+{
+    // Class/Interface(s)
+    public enum EventVisibility
+    {
+        /// <summary>
+        /// Values start at 1, so a zero value is not a defined visibility.
+        /// </summary>
+        Hidden = 1,
+        Revealed = 2,
+    }
+}

@@ -1,0 +1,12 @@
+namespace GooglePlayGames.BasicApi
+{
+    // Class/Interface(s)
+    public enum LeaderboardCollection
+    {
+        /// <summary>
+        /// Values start at 1, so zero is not a defined collection.
+        /// </summary>
+        Public = 1,
+        Social = 2,
+    }
+}

@@ -1,0 +1,12 @@
+namespace GooglePlayGames.BasicApi
+{
+    // Class/Interface(s)
+    public enum LeaderboardStart
+    {
+        /// <summary>
+        /// TopScores starts from the first rank; PlayerCentered starts around the player.
+        /// </summary>
+        TopScores = 1,
+        PlayerCentered = 2
+    }
+}

@@ -1,0 +1,13 @@
+namespace GooglePlayGames.BasicApi
+{
+    // Class/Interface(s)
+    public enum LeaderboardTimeSpan
+    {
+        /// <summary>
+        /// The values start at 1 and must not be renumbered.
+        /// </summary>
+        Daily = 1,
+        Weekly = 2,
+        AllTime = 3,
+    }
+}
