@@ -84,7 +84,7 @@ namespace HyperCasual
             PsdkUtils.NativeLog("===AB Test Service::Requesting Response::Waiting for PSDK");
 
             // RequestEngagement is only called once PSDK is ready.
-            yield return new WaitUntil(PSDKWrapper.IsPsdkReady);
+            yield return new WaitUntil(() => PSDKWrapper.IsPsdkReady);
 
             PsdkUtils.NativeLog("===AB Test Service::Requesting Response:: Requesting engagement");
             var data = GenerateDecisionEventData();
@@ -279,7 +279,7 @@ namespace HyperCasual
         {
             PsdkUtils.NativeLog("===AB Test Service::Sending remove users::Waiting for PSDK");
 
-            yield return new WaitUntil(()=> PSDKWrapper.IsPsdkReady());
+            yield return new WaitUntil(()=> PSDKWrapper.IsPsdkReady);
             
             SendRemoveUsersEvent();
         }

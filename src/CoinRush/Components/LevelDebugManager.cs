@@ -23,11 +23,11 @@ namespace CoinRush.Components
     {
       if (UnityEngine.Debug.isDebugBuild)
       {
-        DebugView = GameUtilities.InstantiateEntity.Perform(DebugView).SetActiveSelf(true);
-        DebugMenu = GameUtilities.InstantiateEntity.Perform(DebugMenu).SetActiveSelf(true);
+        DebugView = Utilities.GameUtilities.InstantiateEntity.Perform(DebugView).SetActiveSelf(true);
+        DebugMenu = Utilities.GameUtilities.InstantiateEntity.Perform(DebugMenu).SetActiveSelf(true);
         // The camera setup panel is created hidden and only shown during runs when
         // ActivateCameraSetupButtons.Active is set.
-        DebugCameraSetup = GameUtilities.InstantiateEntity.Perform(DebugCameraSetup).SetActiveSelf(false)
+        DebugCameraSetup = Utilities.GameUtilities.InstantiateEntity.Perform(DebugCameraSetup).SetActiveSelf(false)
           .GetComponent<DebugCameraSetup>().Initialize(CameraNodes);
 
         RunManager.Instance.RunStarting += HandleRunStarted;

@@ -116,7 +116,7 @@ namespace CoinRush.Components
         /// </summary>
         private void HandleNewRun()
         {
-            if (StartType == RunStartType.Fresh)
+            if (StartType == RunStartType.New)
             {
                 // A manually selected scheme overrides the one mapped from the current level.
                 ColorScheme = ColorSchemeSelection.Scheme ?? SchemeMap.GetScheme(Run.GetComponent<LevelFunnelManager>().CurrentLevel);

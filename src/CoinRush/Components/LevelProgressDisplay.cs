@@ -70,7 +70,7 @@ namespace CoinRush.Components
             NextDisplay.GetComponent<TextMeshProUGUI>().text = next.ToString();
             // Only fresh and retry starts reset the offset and size; a revive keeps both, so
             // progress carries on.
-            if (RunManager.Instance.StartType == CoinRush.Enums.RunStartType.Fresh  || RunManager.Instance.StartType == CoinRush.Enums.RunStartType.Retry)
+            if (RunManager.Instance.StartType == CoinRush.Enums.RunStartType.New  || RunManager.Instance.StartType == CoinRush.Enums.RunStartType.Retry)
             {
                 lastCoinPos = 0;
                 levelSize = LayoutManager.LevelSize;

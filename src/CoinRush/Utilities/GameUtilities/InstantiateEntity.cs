@@ -19,5 +19,14 @@ namespace CoinRush.Utilities.GameUtilities
             // The clone is renamed to the source name, dropping Unity's "(Clone)" suffix.
             return Object.Instantiate(target).SetName(target.name);
         }
+
+        /// <summary>
+        /// The same, with the clone placed under parent.
+        /// </summary>
+        public static GameObject Perform(GameObject target, Transform parent, bool worldPositionStays)
+        {
+            Debug.LogFormat("Instantiating::{0}", target.name);
+            return Object.Instantiate(target, parent, worldPositionStays).SetName(target.name);
+        }
     }
 }

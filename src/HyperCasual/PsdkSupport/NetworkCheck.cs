@@ -1,0 +1,19 @@
+using CoinRush.Components;
+using UnityEngine;
+
+namespace HyperCasual.PsdkSupport
+{
+    public class NetworkCheck : SingletonCreate<NetworkCheck>
+    {
+        public bool HasInternetConnection()
+        {
+            return Application.internetReachability != NetworkReachability.NotReachable;
+        }
+
+        public void ShowNoInternetConnectionMessage()
+        {
+            if (LevelInterfaceManager.Exists)
+                LevelInterfaceManager.Instance.ShowNoInternetConnectionMessage();
+        }
+    }
+}
