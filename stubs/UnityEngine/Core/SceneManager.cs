@@ -77,6 +77,11 @@ namespace UnityEngine.SceneManagement
                 {
                     op.progress = Math.Min(0.9f, op.progress + 0.3f);
                 }
+                else if (op.allowSceneActivation && !op.activating)
+                {
+                    // The frame that allows activation is still drawn; the scene switches on the next one.
+                    op.activating = true;
+                }
                 else if (op.allowSceneActivation)
                 {
                     loading.Remove(entry);

@@ -87,6 +87,8 @@ namespace UnityEngine
 
         public bool allowSceneActivation { get; set; } = true;
 
+        internal bool activating;
+
         internal AsyncOperation()
         {
         }
