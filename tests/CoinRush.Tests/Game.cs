@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using CoinRush.Components;
+using UnityEngine;
+using Xunit;
+
+namespace CoinRush.Tests
+{
+    // The game as the example starts it: the game's own start through the engine stand-in, with the
+    // game's log captured. Each test starts a new game; the old one is destroyed first.
+    internal sealed class Game : IDisposable
+    {
+        private readonly StringWriter log = new StringWriter();
+        private readonly TextWriter console = Console.Out;
+
+        public Game(Action<Game> beforeStart = null)
+        {
+            Console.SetOut(log);
+            Host.ResetAll();
+            DropHandlersOfDestroyedObjects();
+            Host.Seed(7);
+            beforeStart?.Invoke(this);
+            Host.Start(typeof(Coin).Assembly);
+            Assert.True(Host.RunUntil(() => RunManager.Instance != null && Logged("LevelCameraManager::Resetting Cameras"), 15f));
+            Host.Run(0.5f);
+        }
+
+        public string Log => log.ToString();
+
+        public bool Logged(string text)
+        {
+            return log.ToString().Contains(text);
+        }
+
+        public void Tap(string name)
+        {
+            Assert.True(Host.Click(name), "nothing to tap named " + name);
+            Host.Frame();
+        }
+
+        public bool RunUntilLogged(string text, float seconds)
+        {
+            return Host.RunUntil(() => Logged(text), seconds);
+        }
+
+        public static bool Active(string name)
+        {
+            return Host.SceneObjects().Any(root => Find(root.transform, name));
+        }
+
+        private static bool Find(Transform t, string name)
+        {
+            if (!t.gameObject.activeInHierarchy)
+                return false;
+            return t.name == name || t.Cast<Transform>().Any(child => Find(child, name));
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(console);
+        }
+
+        // Static events outlive a game: handlers of the last game's destroyed objects are dropped, as
+        // a new process would start without them.
+        private static void DropHandlersOfDestroyedObjects()
+        {
+            var assemblies = new[] { typeof(Coin).Assembly, typeof(TabTale.Plugins.PSDK.PSDKMgr).Assembly };
+            foreach (var field in assemblies.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly))
+            {
+                var handlers = (Delegate)field.GetValue(null);
+                if (handlers == null)
+                    continue;
+                var kept = handlers.GetInvocationList().Where(h => !(h.Target is UnityEngine.Object o) || o != null);
+                field.SetValue(null, Delegate.Combine(kept.ToArray()));
+            }
+        }
+    }
+}
