@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -19,7 +20,7 @@ namespace CoinRush.Tests
         {
             Console.SetOut(log);
             Host.ResetAll();
-            DropHandlersOfDestroyedObjects();
+            RestoreStatics();
             Host.Seed(7);
             beforeStart?.Invoke(this);
             Host.Start(typeof(Coin).Assembly);
@@ -62,21 +63,22 @@ namespace CoinRush.Tests
             Console.SetOut(console);
         }
 
-        // Static events outlive a game: handlers of the last game's destroyed objects are dropped, as
-        // a new process would start without them.
-        private static void DropHandlersOfDestroyedObjects()
+        // Statics outlive a game in one test process: the game's and the SDK stand-ins' static fields
+        // are set back to what they held before the first game, as a new process would start.
+        private static Dictionary<FieldInfo, object> statics;
+
+        private static void RestoreStatics()
         {
-            var assemblies = new[] { typeof(Coin).Assembly, typeof(TabTale.Plugins.PSDK.PSDKMgr).Assembly };
-            foreach (var field in assemblies.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)
-                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                .Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly))
+            if (statics == null)
             {
-                var handlers = (Delegate)field.GetValue(null);
-                if (handlers == null)
-                    continue;
-                var kept = handlers.GetInvocationList().Where(h => !(h.Target is UnityEngine.Object o) || o != null);
-                field.SetValue(null, Delegate.Combine(kept.ToArray()));
+                statics = new[] { typeof(Coin).Assembly, typeof(TabTale.Plugins.PSDK.PSDKMgr).Assembly }
+                    .SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)
+                    .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    .Where(f => !f.IsLiteral && !f.IsInitOnly)
+                    .ToDictionary(f => f, f => f.GetValue(null));
             }
+            foreach (var pair in statics)
+                pair.Key.SetValue(null, pair.Value);
         }
     }
 }
