@@ -32,6 +32,7 @@ namespace CoinRush.Start
             ui.SkinsScreen = Shop(prefabs, skins);
             ui.SkinConditionScreen = Condition(prefabs, ui);
             ui.PurchaseSkinScreen = Purchase(prefabs);
+            NewSkinPrompt(ui.LevelCompletedMenu);
         }
 
         private static GameObject Completed(Transform prefabs)
@@ -133,11 +134,12 @@ namespace CoinRush.Start
 
         /// <summary>
         /// The shop: SkinsManager fills the two grids from the skin view prefabs, which lie outside
-        /// this prefab so instantiating it does not copy them.
+        /// this prefab so instantiating it does not copy them. The progress display enables before
+        /// SkinsManager, which then replaces its placeholder count.
         /// </summary>
         private static GameObject Shop(Transform prefabs, SkinsData skins)
         {
-            var screen = Ui(prefabs, "SkinsScreen", typeof(SkinsManager));
+            var screen = Ui(prefabs, "SkinsScreen", typeof(ProgressUIDisplay), typeof(SkinsManager), typeof(SkinsCounter), typeof(CoinsCounter));
             var manager = screen.GetComponent<SkinsManager>();
             manager.skinsData = skins;
             manager.skinPrefab = SkinViewPrefab(prefabs, "SkinView");
@@ -151,10 +153,15 @@ namespace CoinRush.Start
             scroll.GetComponent<ScrollRect>().content = manager.skinViewParent;
             manager.scrollSnap = scroll.GetComponent<ScrollRectSnap>();
             manager.scrollSnap.scrollRect = scroll.GetComponent<ScrollRect>();
-            var progress = Ui(screen.transform, "SkinsProgress", typeof(ProgressUIDisplay)).GetComponent<ProgressUIDisplay>();
-            progress.uiText = Label<Text>(progress.gameObject, "Count", string.Empty);
-            progress.fillImage = Ui(progress.transform, "Fill", typeof(Image)).GetComponent<Image>();
+            var progress = screen.GetComponent<ProgressUIDisplay>();
+            progress.uiText = Label<Text>(screen, "Count", string.Empty);
+            progress.fillImage = Ui(screen.transform, "ProgressFill", typeof(Image)).GetComponent<Image>();
             manager.progressDisplay = progress;
+            var counter = screen.GetComponent<SkinsCounter>();
+            counter.skinsManager = manager;
+            counter.unlockedSkinsText = Label<TextMeshProUGUI>(screen, "UnlockedSkins", string.Empty);
+            counter.totalNumSkinsText = Label<TextMeshProUGUI>(screen, "TotalSkins", string.Empty);
+            screen.GetComponent<CoinsCounter>().coinAmmount = Label<Text>(screen, "ShopCoins", "0");
             AddButton(screen, "SkinsCloseButton", manager.ExitShop);
             return screen;
         }
@@ -184,8 +191,8 @@ namespace CoinRush.Start
             condition.rewardCount = 10;
             condition.TextPannel = Ui(screen.transform, "TextPanel");
             condition.levelsMessage = Label<TextMeshProUGUI>(condition.TextPannel, "LevelsMessage", string.Empty);
-            condition.PremiumMessage = Label<TextMeshProUGUI>(screen, "PremiumMessage", "金币不足");
             condition.currencyIcon = Ui(screen.transform, "CurrencyIcon", typeof(Image));
+            condition.PremiumMessage = Label<TextMeshProUGUI>(condition.currencyIcon, "PremiumMessage", "金币不足");
             condition.watchVideoBtn = AddButton(screen, "WatchVideoButton", condition.WatchVideoFreeCoins);
             AddButton(screen, "ConditionCloseButton", ui.PopScreen);
             return screen;
@@ -193,13 +200,34 @@ namespace CoinRush.Start
 
         private static GameObject Purchase(Transform prefabs)
         {
-            var screen = Ui(prefabs, "PurchaseSkinScreen", typeof(PurchaseSkinScreen));
+            var screen = Ui(prefabs, "PurchaseSkinScreen", typeof(PurchaseSkinScreen), typeof(ShowCurrentCurrency));
+            var balance = screen.GetComponent<ShowCurrentCurrency>();
+            balance.Display = Label<Text>(screen, "Balance", string.Empty);
+            balance.Format = "{0} 金币";
             var purchase = screen.GetComponent<PurchaseSkinScreen>();
             purchase.icon = Ui(screen.transform, "Icon", typeof(Image)).GetComponent<Image>();
             purchase.priceText = Label<TextMeshProUGUI>(screen, "Price", string.Empty);
             AddButton(screen, "PurchaseButton", purchase.PurchaseClicked);
             AddButton(screen, "PurchaseCancelButton", purchase.CancelClicked);
             return screen;
+        }
+
+        /// <summary>
+        /// The completed menu's prompt for a skin its level unlocked.
+        /// </summary>
+        private static void NewSkinPrompt(GameObject menu)
+        {
+            var prompt = menu.AddComponent<NewSkinUnlocked>();
+            var button = AddButton(menu, "NewSkinButton", null, typeof(SkinUnlockedButton));
+            prompt.newSkinUnlocked = button.GetComponent<SkinUnlockedButton>();
+            prompt.newSkinUnlocked.icon = button.GetComponent<Image>();
+            button.GetComponent<Button>().onClick.AddListener(prompt.NewSkinClicked);
+        }
+
+        // An extension, so the listener's target is the prompt and follows it into each menu instance.
+        private static void NewSkinClicked(this NewSkinUnlocked prompt)
+        {
+            prompt.NewSkinUnlockedClicked(prompt.newSkinUnlocked.GetComponent<Button>());
         }
 
         private static ToggleButton AddToggle(GameObject parent, string name, UnityAction onClick)

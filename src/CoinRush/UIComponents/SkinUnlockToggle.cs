@@ -15,6 +15,7 @@ namespace CoinRush.UIComponents
         public void Toggle()
         {
             IsOn = !IsOn;
+            PlayerPrefs.SetInt("unlockedAllSkins", IsOn ? 1 : 0);
             Button.GetComponentInChildren<Text>().text = IsOn ? "On" : "Off";
         }
 
