@@ -2,7 +2,6 @@ using CoinRush.Components;
 using CoinRush.Components.GameComponents;
 using CoinRush.Skins;
 using CoinRush.UIComponents;
-using HyperCasual.PsdkSupport;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
