@@ -106,18 +106,20 @@ namespace CoinRush.Components
         /// <summary>
         /// Which branch runs depends on the visible screen: start menu, in-game HUD (unless pause
         /// is blocked), or pause HUD with settings closed. The interface manager's own back
-        /// handling runs on every path afterwards.
+        /// handling runs once: on the start menu, after resuming, or when no branch matched.
         /// </summary>
         private void HandleBackPressed()
         {
             if (levelInterfaceManager.StartRunMenu.activeSelf)
             {
                 LevelInterfaceManager.Instance.HandleBackButton();
+                return;
             }
             else if (levelInterfaceManager.LevelHud.activeSelf && !this.pauseBlocked)
             {
                 Debug.Log("BackButtonPressed: IN GAME");
                 this.PauseGame(true);
+                return;
             }
             else if (levelInterfaceManager.PauseHud.activeSelf && !levelInterfaceManager.SettingsMenu.activeSelf)
             {

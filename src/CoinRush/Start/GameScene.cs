@@ -73,6 +73,8 @@ namespace CoinRush.Start
             debug.DebugCameraSetup.GetComponent<DebugCameraSetup>().CameraButtons = new List<Button>();
             debug.CameraNodes = new List<GameObject>();
 
+            NoInternetMessage.Build(ui.StartRunMenu.transform.parent);
+
             // The game's start sets the PSDK going; it reports ready on the next frame.
             psdk.InitializePSDKCore();
         }

@@ -28,7 +28,7 @@ namespace CoinRush.Start
             ui.RateUsHud = RateUs(prefabs);
             ui.PauseHud = Pause(prefabs);
             ui.SettingsMenu = Settings(prefabs, ui);
-            ui.QuitHud = Quit(prefabs, ui);
+            ui.QuitHud = Quit(prefabs);
             ui.SkinsScreen = Shop(prefabs, skins);
             ui.SkinConditionScreen = Condition(prefabs, ui);
             ui.PurchaseSkinScreen = Purchase(prefabs);
@@ -120,15 +120,19 @@ namespace CoinRush.Start
             var settings = menu.GetComponent<SettingsScreen>();
             settings.soundsButton = AddToggle(menu, "SoundButton", settings.OnSoundButtonClicked);
             settings.hapticsButton = AddToggle(menu, "HapticsButton", settings.OnHapticButtonClicked);
+            var about = AddButton(menu, "AboutButton", null, typeof(OpenHylink));
+            about.GetComponent<Button>().onClick.AddListener(about.GetComponent<OpenHylink>().OpenUrl);
+            // The policy's address is set in the inspector and not in the code: a placeholder.
+            AddButton(menu, "PrivacyPolicyButton", null, typeof(OnClickOpenURL)).GetComponent<OnClickOpenURL>().Address = "https://example.com/privacy";
             AddButton(menu, "SettingsCloseButton", ui.PopScreen);
             return menu;
         }
 
-        private static GameObject Quit(Transform prefabs, LevelInterfaceManager ui)
+        private static GameObject Quit(Transform prefabs)
         {
-            var hud = Ui(prefabs, "QuitHud");
-            AddButton(hud, "QuitYesButton", Application.Quit);
-            AddButton(hud, "QuitNoButton", ui.PopScreen);
+            var hud = Ui(prefabs, "QuitHud", typeof(QuitHud));
+            AddButton(hud, "QuitYesButton", hud.GetComponent<QuitHud>().ConfirmClicked);
+            AddButton(hud, "QuitNoButton", hud.GetComponent<QuitHud>().CancelClicked);
             return hud;
         }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace HyperCasual.PsdkSupport
 {
     /// <summary>
-    /// The in-game "no internet" message. Sits on an active object and shows its panel child;
+    /// The in-game "no internet" message. Sits on an active object and shows its panel;
     /// closed by its button or by LevelInterfaceManager.CloseNoInternetHUD (the back key).
     /// </summary>
     public class NoInternetHUD : MonoBehaviour

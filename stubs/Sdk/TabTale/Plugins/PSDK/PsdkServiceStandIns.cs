@@ -88,11 +88,17 @@ namespace TabTale.Plugins.PSDK
         }
     }
 
+    /// <summary>
+    /// Asks for a rating once, at the third large satisfaction point; the count is kept in
+    /// PlayerPrefs, as the PSDK keeps it across sessions.
+    /// </summary>
     internal class PsdkRateUsStandIn : IPsdkRateUs
     {
         public bool LargeSatisfactionPointReached()
         {
-            return false;
+            int points = PlayerPrefs.GetInt("psdk_rate_us_points") + 1;
+            PlayerPrefs.SetInt("psdk_rate_us_points", points);
+            return points == 3;
         }
 
         public void NeverShow()
