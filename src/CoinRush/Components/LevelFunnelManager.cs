@@ -56,8 +56,9 @@ namespace CoinRush.Components
     {
       Debug.Log("LevelFunnelManager::Initializing");
 
-      // Works on an instantiated copy of the assigned level list, not the asset it was given.
-      LevelList = InstantiateData.Perform<LevelListData>(LevelList).Validate().Initialize();
+      // Works on an instantiated copy of the level list the A/B test chose (the assigned one
+      // without a test), not the asset it was given.
+      LevelList = InstantiateData.Perform<LevelListData>(FindLevelList()).Validate().Initialize();
     }
 
     private LevelListData FindLevelList()

@@ -239,7 +239,7 @@ namespace CoinRush.Components
                 if (GameCurrencyManager.Instance.AttemptPurchase(Constants.REVIVE_COST))
                 {
                     // Update Delta Logging
-                    Logging.SendDeltaEvent.LogGameTransaction("coin",Constants.REVIVE_COST,"revive",1,0,"revive");
+                    Logging.SendDeltaEvent.LogGameTransaction("coin",Constants.REVIVE_COST,"revive",1,currentCoins,"revive");
                     // purchased revive with currency
                     reviveClicked = true;
                     RunManager.Instance.InitializeReviveRun();

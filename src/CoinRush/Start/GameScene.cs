@@ -77,6 +77,7 @@ namespace CoinRush.Start
 
             // The game's start sets the PSDK going; it reports ready on the next frame.
             psdk.InitializePSDKCore();
+            SdkStart.Build(psdk, runObject);
         }
 
         private static void BuildSoundManager()

@@ -9,7 +9,6 @@ namespace TabTale.Plugins.PSDK
     public class PsdkEventSystem : PsdkSingleton<PsdkEventSystem>
     {
         public event Action onPsdkReady;
-        public event Action<AppLifeCycleResumeState> onResumeEvent;
         public event Action<string, long> onLocationLoadedEvent;
         public event Action<string, long> onShownEvent;
         public event Action<string, long> onClosedEvent;
@@ -28,6 +27,7 @@ namespace TabTale.Plugins.PSDK
         public event Action onConfigurationLoadedEvent;
         public event Action<string, Dictionary<string, object>> OnRequestEngagementCompleteEvent;
 #pragma warning restore CS0067
+        public event Action<AppLifeCycleResumeState> onResumeEvent;
 
         /// <summary>
         /// Runs the first step on the next frame and each further step one frame after the one before.
@@ -44,6 +44,17 @@ namespace TabTale.Plugins.PSDK
                 yield return null;
                 step();
             }
+        }
+
+        /// <summary>
+        /// Back from the background, the PSDK reports a new session.
+        /// </summary>
+        private void OnApplicationPause(bool paused)
+        {
+            if (paused)
+                return;
+            UnityEngine.Debug.Log("PSDK app life cycle: resumed, new session");
+            onResumeEvent?.Invoke(AppLifeCycleResumeState.ALCRS_NEW_SESSION);
         }
 
         internal void RaisePsdkReady() => onPsdkReady?.Invoke();

@@ -6,22 +6,28 @@ using UnityEngine;
 
 namespace TabTale.Plugins.PSDK
 {
-    internal class PsdkAnalyticsStandIn : IPsdkAnalytics
+    public class PsdkAnalyticsStandIn : IPsdkAnalytics
     {
+        /// <summary>
+        /// For tests only: the response every engagement request gets; null gives an empty one.
+        /// </summary>
+        public static Dictionary<string, object> EngagementResponse { get; set; }
+
         public void LogEvent(long targets, string eventName, IDictionary<string, object> eventParams, bool timed)
         {
             Debug.Log("PSDK analytics: " + eventName + Describe(eventParams));
         }
 
         /// <summary>
-        /// Accepts the request and answers on the next frame with an empty response: no test group
-        /// for this player.
+        /// Accepts the request and answers on the next frame, with an empty response (no test group
+        /// for this player) unless a test set EngagementResponse.
         /// </summary>
         public bool RequestEngagement(string decisionPoint, IDictionary<string, object> parameters)
         {
             Debug.Log("PSDK analytics engagement: " + decisionPoint + Describe(parameters));
             PsdkEventSystem events = PsdkSingleton<PsdkEventSystem>.Instance;
-            events.OnFollowingFrames(() => events.RaiseRequestEngagementComplete(decisionPoint, new Dictionary<string, object>()));
+            Dictionary<string, object> response = EngagementResponse ?? new Dictionary<string, object>();
+            events.OnFollowingFrames(() => events.RaiseRequestEngagementComplete(decisionPoint, response));
             return true;
         }
 

@@ -1,0 +1,237 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using CoinRush.Components;
+using CoinRush.Components.ABTest;
+using CoinRush.Components.GameComponents;
+using CoinRush.Data;
+using HyperCasual;
+using HyperCasual.PsdkSupport;
+using TabTale.Plugins.PSDK;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace CoinRush.Tests
+{
+    // Ads, payments, analytics and A/B tests through the SDK stand-ins (issue 12).
+    public class SdkTests
+    {
+        [Fact]
+        public void ChannelAdsLoadASecondAfterStartShowTheGamesCallsAndReloadAfterClosing()
+        {
+            using (var game = new Game())
+            {
+                game.Tap("SkinsButton");
+                Assert.Equal(0, Count(game, "Channel ads: show"));
+                Assert.True(game.RunUntilLogged("Channel ads: node 1 loaded", 1f));
+
+                game.Tap("Skin10");
+                game.Tap("WatchVideoButton");
+                game.Tap("ConditionCloseButton");
+                game.Tap("SkinsCloseButton");
+                Host.Run(10.5f);
+
+                Assert.Equal(1, Count(game, "Channel ads: node 3 rewarded"));
+                Assert.Equal(1, Count(game, "Channel ads: show node 4"));
+                Assert.Equal(2, Count(game, "Channel ads: show node 2"));
+                Assert.Equal(2, Count(game, "Channel ads: create node 4"));
+            }
+        }
+
+        [Fact]
+        public void AChannelPurchaseIsAnsweredUnpaidAndGrantsNothing()
+        {
+            using (var game = new Game())
+            {
+                CalralorSDKManager.instance.Pay("item", "Item", "An item", "1");
+                CalralorSDKManager.instance.CheckPay();
+
+                Assert.True(game.Logged("购买商品失败"));
+                Assert.True(game.Logged("Channel client: check missed orders, none"));
+                Assert.Equal(0, GameCurrencyManager.Instance.CurrentAmount);
+            }
+        }
+
+        [Fact]
+        public void EachOnlineTimeMilestoneIsReachedOnce()
+        {
+            using (new Game())
+            {
+                Time.timeScale = 100f;
+                Host.Run(3.2f);
+                Assert.Equal(new[] { true, false, false, false, false }, Milestones());
+                Host.Run(33f);
+                Assert.Equal(new[] { true, true, true, true, true }, Milestones());
+            }
+        }
+
+        [Fact]
+        public void ThePsdkStartsGetsReadyShowsTheSessionStartAndResumes()
+        {
+            using (var game = new Game())
+            {
+                Assert.True(Ordered(game.Log, "PSDK: PSDKWrapper InitializePSDKCore", "PSDK: the app is ready", "PSDK ready",
+                    "PSDK app life cycle: config params 300, 3600, 10", "PSDK billing: init", "PSDK location closed: sessionStart"));
+
+                Host.Pause(true);
+                Host.Pause(false);
+
+                Assert.Equal(2, Count(game, "PSDK: the app is ready"));
+            }
+        }
+
+        [Fact]
+        public void TheFailRetryAndPostLevelInterstitialsCloseBeforeTheRunGoesOn()
+        {
+            using (var game = new Game())
+            {
+                game.Tap("StartRunMenu");
+                Fall(game, "LevelFailedMenu");
+                game.Tap("RetryButton");
+                Assert.True(Host.RunUntil(() => Game.Active("StartRunMenu"), 2f));
+                game.Tap("StartRunMenu");
+                Assert.True(game.RunUntilLogged("ShowLevelCompletedMenu", 40f));
+
+                Assert.True(Ordered(game.Log, "PSDK location closed: fail", "Handling Run Failed after revive counter expire",
+                    "PSDK location closed: retry", "LevelInterfaceManager::Initializing For Run",
+                    "PSDK location closed: postLevel", "ShowLevelCompletedMenu"));
+            }
+        }
+
+        [Fact]
+        public void TheRewardedVideoRevivesTheCoin()
+        {
+            using (var game = new Game(_ => GamePrefs.SetCurrentLevel(1)))
+            {
+                game.Tap("StartRunMenu");
+                Host.Run(6f);
+                Fall(game, "ReviveButton");
+                game.Tap("ReviveButton");
+
+                Assert.True(game.RunUntilLogged("RunManager::Retrying Last Run", 1f));
+                Assert.True(Ordered(game.Log, "PSDK rewarded ad: closed, rewarded", "复活成功"));
+            }
+        }
+
+        [Fact]
+        public void TheEndMenuShowsTheNativeCampaignUntilTheDebugToggleHidesAds()
+        {
+            using (var game = new Game())
+            {
+                game.Tap("StartRunMenu");
+                Fall(game, "LevelFailedMenu");
+                Host.Run(0.5f);
+                Assert.True(Game.Active("NativeCampaign"));
+                Assert.False(PSDKWrapper.Instance.IsPurchased("noads"));
+                int hidden = Count(game, "PSDK banners: hide");
+
+                var button = new GameObject("ToggleAdsButton", typeof(Button));
+                new GameObject("Label", typeof(Text)).transform.SetParent(button.transform);
+                button.SetActive(false);
+                button.AddComponent<ToggleAds>().Button = button.GetComponent<Button>();
+                button.SetActive(true);
+                button.GetComponent<ToggleAds>().Toggle();
+                game.Tap("RetryButton");
+
+                Assert.Equal(hidden + 1, Count(game, "PSDK banners: hide"));
+                Assert.True(Host.RunUntil(() => Game.Active("StartRunMenu"), 2f));
+                Assert.False(game.Logged("PSDK location show: retry"));
+            }
+        }
+
+        [Fact]
+        public void TheRunShopAndPopupEventsReachThePsdkAnalyticsWithTheirValues()
+        {
+            using (var game = new Game(_ => { GamePrefs.SetCurrentLevel(1); GamePrefs.Currency.Set(300); }))
+            {
+                game.Tap("SkinsButton");
+                game.Tap("SkinsCloseButton");
+                game.Tap("StartRunMenu");
+                Host.Run(6f);
+                Fall(game, "ReviveWithCoinsButton");
+                game.Tap("ReviveWithCoinsButton");
+                Assert.True(Host.RunUntil(() => Game.Active("StartRunMenu"), 2f));
+                game.Tap("StartRunMenu");
+                Assert.True(game.RunUntilLogged("ShowLevelCompletedMenu", 40f));
+                RunManager.Instance.ShowRateUs(true);
+                game.Tap("RateLaterButton");
+
+                Assert.True(Ordered(game.Log,
+                    "visitShop missionID=2, visitResult=nothing, paymentType=nothing, precoinAmount=300, amountSpent=0",
+                    "missionStarted isTutorial=False, missionID=2, missionName=2, missionStartedType=new",
+                    "missionFailed isTutorial=False, missionID=2, missionName=2, missionStartedType=new",
+                    "gameTransaction missionID=2, itemSpent=coin, amountSpent=100, itemAcquire=revive, amountAcquire=1, precoinAmount=300",
+                    "missionCompleted isTutorial=False, missionID=2, missionName=2, missionStartedType=revive",
+                    "PSDK analytics: stat highest_completed_level=2",
+                    "popUp missionID=2, popUpLocation=, popupResult=later, popUpName=rateUs"));
+            }
+        }
+
+        [Fact]
+        public void AGroupAnsweredByThePsdkPicksTheLevelListFromTheNextLaunch()
+        {
+            var test = ScriptableObject.CreateInstance<ABTestData>();
+            test.test_key = LevelOptimizationConfig.AbTest.testKey;
+            string state, group;
+            PsdkAnalyticsStandIn.EngagementResponse = new Dictionary<string, object>
+            {
+                { "parameters", new Dictionary<string, object> { { "gldVersion", LevelOptimizationConfig.AbTest.active } } }
+            };
+            try
+            {
+                using (new Game())
+                {
+                    Assert.True(Host.RunUntil(() => LevelOptimizationConfig.Instance.IsABTestActive(), 1f));
+                    Assert.Equal("LevelList", RunManager.Get<LevelFunnelManager>().LevelList.name);
+                    state = test.State;
+                    group = test.Group;
+                }
+            }
+            finally
+            {
+                PsdkAnalyticsStandIn.EngagementResponse = null;
+            }
+
+            using (new Game(_ => { test.State = state; test.Group = group; }))
+            {
+                Assert.Equal("LevelListOptimized", RunManager.Get<LevelFunnelManager>().LevelList.name);
+            }
+        }
+
+        // Steers the coin off the track and runs until the named object shows.
+        private static void Fall(Game game, string until)
+        {
+            Host.Run(0.1f);
+            Host.PointerDown(new Vector2(540f, 960f));
+            Host.Frame();
+            Host.PointerMove(new Vector2(1080f, 960f));
+            Assert.True(Host.RunUntil(() => Game.Active(until), 10f));
+            Host.PointerUp();
+        }
+
+        private static bool[] Milestones()
+        {
+            return new[] { "is5Min", "is10Min", "is20Min", "is30Min", "is60Min" }
+                .Select(f => (bool)typeof(CalralorSDKManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CalralorSDKManager.instance))
+                .ToArray();
+        }
+
+        private static int Count(Game game, string text)
+        {
+            return game.Log.Split(text).Length - 1;
+        }
+
+        private static bool Ordered(string log, params string[] lines)
+        {
+            int at = 0;
+            foreach (var line in lines)
+            {
+                at = log.IndexOf(line, at);
+                if (at < 0)
+                    return false;
+            }
+            return true;
+        }
+    }
+}
