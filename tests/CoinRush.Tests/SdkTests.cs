@@ -174,23 +174,16 @@ namespace CoinRush.Tests
             var test = ScriptableObject.CreateInstance<ABTestData>();
             test.test_key = LevelOptimizationConfig.AbTest.testKey;
             string state, group;
-            PsdkAnalyticsStandIn.EngagementResponse = new Dictionary<string, object>
+            var answer = new Dictionary<string, object>
             {
                 { "parameters", new Dictionary<string, object> { { "gldVersion", LevelOptimizationConfig.AbTest.active } } }
             };
-            try
+            using (new Game(_ => PsdkAnalyticsStandIn.EngagementResponse = answer))
             {
-                using (new Game())
-                {
-                    Assert.True(Host.RunUntil(() => LevelOptimizationConfig.Instance.IsABTestActive(), 1f));
-                    Assert.Equal("LevelList", RunManager.Get<LevelFunnelManager>().LevelList.name);
-                    state = test.State;
-                    group = test.Group;
-                }
-            }
-            finally
-            {
-                PsdkAnalyticsStandIn.EngagementResponse = null;
+                Assert.True(Host.RunUntil(() => LevelOptimizationConfig.Instance.IsABTestActive(), 1f));
+                Assert.Equal("LevelList", RunManager.Get<LevelFunnelManager>().LevelList.name);
+                state = test.State;
+                group = test.Group;
             }
 
             using (new Game(_ => { test.State = state; test.Group = group; }))

@@ -331,13 +331,17 @@ namespace UnityEngine
             }
         }
 
+        // Objects made by OnDisable/OnDestroy while the others go are destroyed too.
         internal static void DestroyAll()
         {
-            foreach (GameObject g in objects.ToArray())
+            while (objects.Exists(g => !g.destroyed && g.tr.parentTransform == null))
             {
-                if (!g.destroyed && g.tr.parentTransform == null)
+                foreach (GameObject g in objects.ToArray())
                 {
-                    DestroyGameObject(g);
+                    if (!g.destroyed && g.tr.parentTransform == null)
+                    {
+                        DestroyGameObject(g);
+                    }
                 }
             }
         }
