@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
 using CoinRush.Components;
+using CoinRush.Components.GameComponents;
 using CoinRush.Enums;
 using UnityEngine;
 
 /// <summary>
 /// Keeps the coins collected this run trailing the player as a chain of CoinTail links: the first
 /// link follows the coin, each later one the link before it. A revive keeps the chain; any other
-/// run start clears it.
+/// run start clears it. Each coin collected is banked at once.
 /// </summary>
 public class PlayerTailManager : MonoBehaviour
 {
@@ -64,5 +65,7 @@ public class PlayerTailManager : MonoBehaviour
         link.SetGhost(true, 1f);
         link.StartFollowing(Coin.Instance, leader);
         tail.Add(link);
+        GameCurrencyManager.Instance.Add(1);
+        AchievementsManager.ReportCoinCollected();
     }
 }

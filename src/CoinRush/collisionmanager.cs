@@ -67,7 +67,7 @@ namespace CoinRush
                 }
                 if (arg2.gameObject.CompareTag("Enemy"))
                 {
-                    Coin.Instance.HitObstacle(arg1.gameObject);
+                    Coin.Instance.HitObstacle(arg2.gameObject);
                     CoinRush.Logging.SendDeltaEvent.LogObstacleInfo(arg2.gameObject.name);
                 }
             }

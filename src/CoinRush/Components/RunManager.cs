@@ -685,6 +685,7 @@ namespace CoinRush.Components
             segmentIndex = 0;
 
             CameraController.Instance.EndShakeCamera();
+            ConsecutiveRuns = 0;
             InitializeNewRun();
         }
 

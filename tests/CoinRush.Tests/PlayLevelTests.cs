@@ -1,0 +1,173 @@
+using System;
+using System.Linq;
+using CoinRush.Components;
+using CoinRush.Components.GameComponents;
+using CoinRush.Components.SegmentComponents;
+using CoinRush.Data;
+using HyperCasual.PsdkSupport;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static CoinRush.Tests.Play;
+using Object = UnityEngine.Object;
+
+namespace CoinRush.Tests
+{
+    // Issue 6: a level played from the tap on the start menu to the next level.
+    public class PlayLevelTests
+    {
+        [Fact]
+        public void TapToPlayStartsTheRunWithItsSoundsHudAndTutorial()
+        {
+            using var game = Started();
+            Host.Run(0.1f);
+            Assert.True(!Game.Active("StartRunMenu") && Heard("StartLand") && Heard("CoinRoll") && Game.Active("TutorialHud"));
+            Assert.Equal("等级 1", Text("LevelName"));
+        }
+
+        [Fact]
+        public void DraggingTurnsTheCoinRampsJumpAndAcceleratorsSpeedItUp()
+        {
+            using var game = Started(3);
+            Assert.True(Heard("Jump", 20f) && Heard("Land"));
+            Assert.True(Until(() => Player.Body.velocity.z > 17f, 10f) && Until(() => Player.currentAccelerator == null, 2f));
+            Assert.True(Player.Body.velocity.z > 15f && Until(() => Player.Body.velocity.z < 10.5f, 2f));
+            Steer(20f);
+            Host.Run(0.3f);
+            Host.PointerUp();
+            Host.Run(0.3f);
+            Assert.Equal(0.2f, Player.targetRatio, 3);
+            Assert.InRange(Player.transform.eulerAngles.y, 10f, 18f);
+        }
+
+        [Fact]
+        public void EnteredSegmentsAreTrackedAndTheBarFollowsTheCoin()
+        {
+            using var game = Started();
+            Assert.True(game.RunUntilLogged("Last Segment ::SideBlocks", 10f));
+            Assert.True(Layout.CurrentSegmentIndex == 2 && Run.GetLastActiveSegment() == "SideBlocks");
+            Assert.Equal(Z / Layout.LevelSize, Find("Progress").GetComponent<Slider>().value, 1);
+        }
+
+        [Fact]
+        public void CoinsSpawnOnSavedCellsAndTouchedOnesAreBanked()
+        {
+            using var game = Started();
+            Host.Run(0.1f);
+            var coins = Object.FindObjectsOfType<CollectableCoin>();
+            var spots = coins.Select(c => c.transform.position).ToList();
+            Assert.InRange(spots.Count, 4, 6);
+            Assert.All(spots, p => Assert.Contains(p.x, new[] { -2f, 0f, 2f }));
+            Assert.Equal(spots.Count, spots.Select(p => p.z).Distinct().Count());
+            Assert.True(Until(() => GameCurrencyManager.Instance.CurrentAmount > 0, 10f));
+            Host.Run(0.12f);
+            Assert.True(coins.Count(c => c == null) == 1 && GamePrefs.Currency.Get() == 1 && Text("Coins") == "1");
+        }
+
+        [Fact]
+        public void FinishingSavesTheNextLevelAndShowsTheCompletedMenu()
+        {
+            using var game = Started();
+            Assert.True(Heard("Confetti", 10f) && Heard("Jump") && Heard("Tunnel") && Heard("EnterRegister"));
+            Assert.True(Shows("LevelCompletedMenu", 20f) && game.Logged("Performing Landing") && game.Logged("PSDK location reported: postLevel"));
+            Assert.True(GamePrefs.GetCurrentLevel() == 1 && GamePrefs.GetHighestCompletedLevel() == 0);
+        }
+
+        [Fact]
+        public void TheNextLevelButtonRollsThroughTheTunnelIntoTheNextLevel()
+        {
+            using var game = Started();
+            Assert.True(Shows("LevelCompletedMenu", 30f));
+            game.Tap("NextLevelButton");
+            Assert.True(Heard("CoinRoll", 10f) && game.RunUntilLogged("Last Segment ::StartContinueRun", 5f));
+            Assert.False(Game.Active("StartRunMenu") || Game.Active("TutorialHud") || Layout.PreviousEndSegment.Wall.activeSelf);
+            Assert.True(Text("LevelName") == "等级 2" && Until(() => Layout.PreviousEndSegment == null, 5f));
+        }
+
+        [Fact]
+        public void ALevelIsBuiltFromItsGeneratorInItsColourSchemeWithMovingPieces()
+        {
+            using var game = New(3);
+            var scheme = Layout.SchemeMap.GetScheme(3);
+            Assert.InRange(Layout.Layout.Count, 7, 9);
+            Assert.Contains(Layout.Layout, s => s.name == "Gate");
+            Assert.True(RenderSettings.fogColor.Equals(scheme.FogColor) && Object.FindObjectOfType<Camera>().backgroundColor.Equals(scheme.BackgroundColor));
+            Assert.Same(scheme.FloorMaterial, Find("Floor").GetComponent<MeshRenderer>().sharedMaterial);
+            var slider = Find("Slider");
+            Assert.Same(scheme.ObstacleMaterial, slider.GetComponent<MeshRenderer>().sharedMaterial);
+            Assert.NotEqual(new Vector3(0f, -30f, 150f), Find("Backdrop").transform.localPosition);
+            var from = slider.transform.localPosition;
+            game.Tap("StartRunMenu");
+            Assert.True(Until(() => Find("Handle").GetComponent<Animator>().enabled && slider.transform.localPosition != from, 20f));
+        }
+
+        [Fact]
+        public void AnObstacleLeftBehindOnTheCoinsLineFades()
+        {
+            using var game = Started();
+            Past(61f, 10f);
+            Steer(40f);
+            Until(() => Player.transform.position.x > 1.5f, 2f);
+            Host.PointerMove(new Vector2(540f, 960f));
+            var gate = Find("GateRight").GetComponent<MeshRenderer>();
+            Assert.True(Until(() => gate.GetComponent<FadedObstacle>() != null, 2f) && gate.material.color.a == 0.2f);
+        }
+    }
+
+    // Steps and looks shared by the run tests.
+    internal static class Play
+    {
+        public static Coin Player => Coin.Instance;
+
+        public static RunManager Run => RunManager.Instance;
+
+        public static LevelLayoutManager Layout => Run.GetComponent<LevelLayoutManager>();
+
+        public static Game New(int level = 0, int coins = 0)
+        {
+            return new Game(g =>
+            {
+                GamePrefs.SetCurrentLevel(level);
+                GamePrefs.Currency.Set(coins);
+            });
+        }
+
+        public static bool Until(Func<bool> done, float seconds) => Host.RunUntil(done, seconds);
+
+        // Press mid-screen, drag dx pixels right and hold.
+        public static void Steer(float dx)
+        {
+            Host.PointerDown(new Vector2(540f, 960f));
+            Host.Frame();
+            Host.PointerMove(new Vector2(540f + dx, 960f));
+        }
+
+        public static Game Started(int level = 0, int coins = 0)
+        {
+            var game = New(level, coins);
+            game.Tap("StartRunMenu");
+            return game;
+        }
+
+        public static float Z => Player.transform.position.z;
+
+        public static bool Past(float z, float seconds) => Until(() => Z > z, seconds);
+
+        public static bool Shows(string screen, float seconds) => Until(() => Game.Active(screen), seconds);
+
+        public static bool Heard(string clip, float seconds = 5f)
+        {
+            var sources = SoundManager.Instance.GetComponents<AudioSource>();
+            return Until(() => sources.Any(s => s.isPlaying && s.clip.name.StartsWith(clip)), seconds);
+        }
+
+        public static GameObject Find(string name)
+        {
+            return Host.SceneObjects().SelectMany(r => r.GetComponentsInChildren<Transform>(true))
+                .Select(t => t.gameObject).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+
+        public static string Text(string name) => Find(name).GetComponent<TMP_Text>()?.text ?? Find(name).GetComponent<Text>().text;
+    }
+}
