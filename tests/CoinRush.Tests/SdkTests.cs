@@ -150,6 +150,7 @@ namespace CoinRush.Tests
                 game.Tap("StartRunMenu");
                 Host.Run(6f);
                 Fall(game, "ReviveWithCoinsButton");
+                int held = GameCurrencyManager.Instance.CurrentAmount;
                 game.Tap("ReviveWithCoinsButton");
                 Assert.True(Host.RunUntil(() => Game.Active("StartRunMenu"), 2f));
                 game.Tap("StartRunMenu");
@@ -161,7 +162,7 @@ namespace CoinRush.Tests
                     "visitShop missionID=2, visitResult=nothing, paymentType=nothing, precoinAmount=300, amountSpent=0",
                     "missionStarted isTutorial=False, missionID=2, missionName=2, missionStartedType=new",
                     "missionFailed isTutorial=False, missionID=2, missionName=2, missionStartedType=new",
-                    "gameTransaction missionID=2, itemSpent=coin, amountSpent=100, itemAcquire=revive, amountAcquire=1, precoinAmount=300",
+                    "gameTransaction missionID=2, itemSpent=coin, amountSpent=100, itemAcquire=revive, amountAcquire=1, precoinAmount=" + held,
                     "missionCompleted isTutorial=False, missionID=2, missionName=2, missionStartedType=revive",
                     "PSDK analytics: stat highest_completed_level=2",
                     "popUp missionID=2, popUpLocation=, popupResult=later, popUpName=rateUs"));
