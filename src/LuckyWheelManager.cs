@@ -68,7 +68,7 @@ public class LuckyWheelManager : MonoBehaviour
         }else if(randomTime > RateControls[2] && randomTime < RateControls[3])
         {
             Debug.Log("index:"+3);
-            angleIndex = 0;
+            angleIndex = 3;
         }else if(randomTime > RateControls[3] && randomTime < RateControls[4])
         {
              angleIndex = 4;

@@ -63,6 +63,7 @@ namespace CoinRush.Start
             var ui = runObject.GetComponent<LevelInterfaceManager>();
             ui.activeScreens = new List<GameObject>();
             ui.StartRunMenu = BuildStartRunMenu();
+            MenuPanels.Build(ui.StartRunMenu);
             ScreenTemplates.Build(ui, p, skins);
 
             // The debug build's views; empty until the debug tools fill them.
