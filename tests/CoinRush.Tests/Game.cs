@@ -64,7 +64,8 @@ namespace CoinRush.Tests
         }
 
         // Statics outlive a game in one test process: the game's and the SDK stand-ins' static fields
-        // are set back to what they held before the first game, as a new process would start.
+        // are set back to what they held before the first game, as a new process would start. The
+        // time server is another machine's and stays as it is.
         private static Dictionary<FieldInfo, object> statics;
 
         private static void RestoreStatics()
@@ -72,7 +73,7 @@ namespace CoinRush.Tests
             if (statics == null)
             {
                 statics = new[] { typeof(Coin).Assembly, typeof(TabTale.Plugins.PSDK.PSDKMgr).Assembly }
-                    .SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)
+                    .SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters && t != typeof(Stubs.TimeServer))
                     .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     .Where(f => !f.IsLiteral && !f.IsInitOnly)
                     .ToDictionary(f => f, f => f.GetValue(null));
