@@ -50,6 +50,8 @@ namespace CoinRush.Components
             var layout = Run.GetComponent<LevelLayoutManager>();
             var parent = Template.transform.parent;
             var map = layout.SchemeMap;
+            // The debug menu wakes before the run manager clones the map and builds its list.
+            map.UpdateLists();
 
             for (int i = 0; i < map.AvailableSchemes.Count; i++)
             {

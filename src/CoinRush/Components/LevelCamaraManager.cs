@@ -121,7 +121,7 @@ namespace CoinRush.Components
         var camera = target.GetComponent<CinemachineVirtualCamera>();
         camera.Follow = Coin.Instance.FollowTarget;
         camera.LookAt = Coin.Instance.FollowTarget;
-        target.GetComponentInChildren<TransformReset>().Reset();
+        target.GetComponentInChildren<TransformReset>(true).Reset();
       }
     }
 
@@ -133,7 +133,7 @@ namespace CoinRush.Components
         var camera = target.GetComponent<CinemachineVirtualCamera>();
         camera.Follow = null;
         camera.LookAt = null;
-        target.GetComponentInChildren<TransformReset>().Reset();
+        target.GetComponentInChildren<TransformReset>(true).Reset();
       }
     }
 
@@ -166,6 +166,7 @@ namespace CoinRush.Components
       // The active rig's CameraController becomes the shared instance, so switching rigs also
       // switches what CameraController.Instance points to.
       CameraController.Instance = Targets[Index].GetComponent<CameraController>();
+      CameraController.Instance.SetParams();
     }
 
     /// <summary>

@@ -66,13 +66,7 @@ namespace CoinRush.Start
             MenuPanels.Build(ui.StartRunMenu);
             ScreenTemplates.Build(ui, p, skins);
 
-            // The debug build's views; empty until the debug tools fill them.
-            var debug = runObject.GetComponent<LevelDebugManager>();
-            debug.DebugView = GameStart.Child(p, "DebugView");
-            debug.DebugMenu = GameStart.Child(p, "DebugMenu");
-            debug.DebugCameraSetup = GameStart.Child(p, "DebugCameraSetup", typeof(DebugCameraSetup));
-            debug.DebugCameraSetup.GetComponent<DebugCameraSetup>().CameraButtons = new List<Button>();
-            debug.CameraNodes = new List<GameObject>();
+            DebugTemplates.Build(runObject.GetComponent<LevelDebugManager>(), p);
 
             NoInternetMessage.Build(ui.StartRunMenu.transform.parent);
 

@@ -12,6 +12,9 @@ namespace CoinRush.Utilities
             // Checked before InitializeForRun; on a first run the new end segment is destroyed,
             // otherwise the previous one.
             bool is_first = level_layout.EndSegment == null;
+            // A new run of the chosen level, so its generator and its template are made anew.
+            RunManager.Instance.StartType = Enums.RunStartType.New;
+            RunManager.Instance.GetComponent<LevelFunnelManager>().InitializeForRun();
             level_layout.InitializeForRun();
             Object.Destroy(is_first ? level_layout.EndSegment.gameObject : level_layout.PreviousEndSegment.gameObject);
         }

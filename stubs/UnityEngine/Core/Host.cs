@@ -186,7 +186,15 @@ namespace UnityEngine
             Button button = target.GetComponent<Button>();
             if (button != null && button.interactable && button.enabled)
             {
-                button.onClick.Invoke();
+                // As the event system does, an exception in a listener is logged, not thrown.
+                try
+                {
+                    button.onClick.Invoke();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
                 clicked = true;
             }
             Toggle toggle = target.GetComponent<Toggle>();
