@@ -154,17 +154,15 @@ public static class Program
         }
     }
 
-    // A screen is a top-level UI object; a root that holds nothing but children (a canvas) is not one,
-    // its children are.
+    // A screen is a top-level UI object: a root, or a child of a root canvas.
     private static bool IsScreen(GameObject g)
     {
         Transform parent = g.transform.parent;
-        return g.transform is RectTransform && !IsContainer(g)
-            && (parent == null || parent.parent == null && IsContainer(parent.gameObject));
+        return g.transform is RectTransform && !IsCanvas(g) && (parent == null || IsCanvas(parent.gameObject));
     }
 
-    private static bool IsContainer(GameObject g)
+    private static bool IsCanvas(GameObject g)
     {
-        return g.transform.parent == null && g.GetComponents<Component>().Length == 1;
+        return g.transform.parent == null && g.name.EndsWith("Canvas");
     }
 }
