@@ -11,7 +11,7 @@ public class SpawnArea : MonoBehaviour
 {
     public bool lockSpawning = false;
     public GameObject spawnPoint;
-    private GameObject spawnPoint_HongBao;
+    public GameObject spawnPoint_HongBao;
     public int spawnRows, spawnColumns;
     public bool automaticSpacing, ignoreDistance;
     public bool isHelperFloor;

@@ -65,6 +65,7 @@ namespace CoinRush.Start
             ui.StartRunMenu = BuildStartRunMenu();
             MenuPanels.Build(ui.StartRunMenu);
             ScreenTemplates.Build(ui, p, skins);
+            RedPackets.Build(ui, runObject.GetComponent<RunManager>(), p);
 
             DebugTemplates.Build(runObject.GetComponent<LevelDebugManager>(), p);
 
