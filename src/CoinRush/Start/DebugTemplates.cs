@@ -14,7 +14,7 @@ namespace CoinRush.Start
     /// <summary>
     /// The development build's prefabs LevelDebugManager instantiates: the readouts, the menu shown
     /// between runs and the camera setup buttons; with what they work on: a second camera rig to
-    /// cycle to, the camera nodes, a test package of segments and the follow camera's markers.
+    /// cycle to, the camera nodes and a test package of segments.
     /// </summary>
     internal static class DebugTemplates
     {
@@ -26,10 +26,6 @@ namespace CoinRush.Start
             package.Segments = new List<GameObject> { Renamed(SegmentTemplates.Ramp(prefabs), "TestRamp"), Renamed(SegmentTemplates.Gate(prefabs), "TestGate") };
             layout.TestPackage.Target = package;
             layout.TestIndexes = new List<int>();
-            // The follow camera stops before the finish and starts again once the coin is out of
-            // the tunnel in the next level.
-            CameraMarker(layout.CommonSegments.End, "StopPlayerCam", 2f);
-            CameraMarker(layout.CommonSegments.StartContinueRun, "StartPlayerCam", 2f);
 
             var cameras = debug.GetComponent<LevelCamaraManager>();
             var rig = GameStart.Child(null, "CameraRig2", typeof(CinemachineVirtualCamera), typeof(TransformReset), typeof(CameraController));
@@ -113,15 +109,6 @@ namespace CoinRush.Start
         private static void OnClick(Component button, UnityAction action)
         {
             button.GetComponent<Button>().onClick.AddListener(action);
-        }
-
-        private static void CameraMarker(GameObject segment, string tag, float z)
-        {
-            var marker = GameStart.Child(segment.transform, tag, typeof(BoxCollider));
-            marker.tag = tag;
-            marker.transform.localPosition = new Vector3(0f, 1f, z);
-            marker.GetComponent<BoxCollider>().size = new Vector3(8f, 4f, 1f);
-            marker.GetComponent<BoxCollider>().isTrigger = true;
         }
 
         private static GameObject Renamed(GameObject segment, string name)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Cinemachine;
 using CoinRush.Components;
 using CoinRush.Components.GameComponents;
-using CoinRush.Components.UIComponents.DebugUI;
 using CoinRush.Data;
 using CoinRush.Skins;
 using HyperCasual.PsdkSupport;
@@ -33,7 +32,7 @@ namespace CoinRush.Start
             GameStart.Child(null, "Joystick", typeof(Joystick));
             GameStart.Child(null, "CollisionManager", typeof(CollisionManager));
 
-            var layoutData = GameAssets.CommonSegments(SegmentTemplates.StartNewRun(p), SegmentTemplates.Plain(p, "StartContinueRun", 10f),
+            var layoutData = GameAssets.CommonSegments(SegmentTemplates.StartNewRun(p), SegmentTemplates.StartContinueRun(p),
                 SegmentTemplates.Plain(p, "Revive", 10f), SegmentTemplates.End(p));
             BuildCoin(p, layoutData.CoinStartPosition);
             BuildPlayerTail(p);
@@ -46,7 +45,7 @@ namespace CoinRush.Start
             var layout = runObject.GetComponent<LevelLayoutManager>();
             layout.CommonSegments = layoutData;
             layout.SchemeMap = GameAssets.Schemes();
-            // No test package: an empty one, as the inspector leaves it.
+            // The debug tools fill the test package.
             layout.TestPackage = new LevelSegmentListData();
 
             var spawnPoint = SegmentTemplates.SpawnPointTemplate(p);

@@ -24,6 +24,17 @@ namespace CoinRush.Start
             return segment;
         }
 
+        /// <summary>
+        /// The next level's first segment: the follow camera starts again once the coin is out of
+        /// the tunnel.
+        /// </summary>
+        internal static GameObject StartContinueRun(Transform prefabs)
+        {
+            var segment = Plain(prefabs, "StartContinueRun", 10f);
+            Box(segment, "StartPlayerCam", "StartPlayerCam", new Vector3(0f, 1f, 2f), new Vector3(Width, 4f, 1f), true);
+            return segment;
+        }
+
         internal static GameObject Plain(Transform prefabs, string name, float length)
         {
             var segment = NewSegment(prefabs, name, length, 0f);
@@ -102,7 +113,7 @@ namespace CoinRush.Start
         }
 
         /// <summary>
-        /// The finish: the finish line, the final jump, a lower landing floor with the register and
+        /// The finish: the follow camera's stop, the finish line, the final jump, a lower landing floor with the register and
         /// camera triggers, the wall, the end tunnel and the speed-restore trigger, and End where the
         /// next level starts.
         /// </summary>
@@ -112,6 +123,8 @@ namespace CoinRush.Start
             var end = segment.AddComponent<LevelEndSegment>();
             end.End = segment.GetComponent<Segment>().EndPos;
             Floor(segment, "Floor", "Floor", 0f, 10f, 0f);
+            // The follow camera stops before the finish.
+            Box(segment, "StopPlayerCam", "StopPlayerCam", new Vector3(0f, 1f, 2f), new Vector3(Width, 4f, 1f), true);
 
             var finish = Box(segment, "FinishLine", "Untagged", new Vector3(0f, 1f, 5f), new Vector3(Width, 4f, 0.5f), true).AddComponent<FinishLine>();
             var confetti = GameStart.Child(segment.transform, "Confetti");
