@@ -35,6 +35,11 @@ namespace CoinRush.Tests
             return log.ToString().Contains(text);
         }
 
+        public int Count(string text)
+        {
+            return Log.Split(text).Length - 1;
+        }
+
         public void Tap(string name)
         {
             Assert.True(Host.Click(name), "nothing to tap named " + name);

@@ -14,8 +14,6 @@ namespace CoinRush.Tests
     {
         private static int Coins => GameCurrencyManager.Instance.CurrentAmount;
 
-        private static int Count(Game game, string text) => Regex.Matches(game.Log, Regex.Escape(text)).Count;
-
         // A game a second on, when the channel ads the panels show have loaded.
         private static Game NewGame(Action<Game> beforeStart = null)
         {
@@ -197,7 +195,7 @@ namespace CoinRush.Tests
                 AchievementsManager.ReportFinishedLevel(4);
                 AchievementsManager.ReportFinishedLevel(4);
 
-                Assert.Equal(1, Count(game, "PSDK social: achievement YOUR_ACHIEVEMENT_ID_1 at 100"));
+                Assert.Equal(1, game.Count("PSDK social: achievement YOUR_ACHIEVEMENT_ID_1 at 100"));
                 Assert.Equal(1f, PlayerPrefs.GetFloat("ACHIEVEMENT_RESULT_COIN_VOYAGE"));
             }
         }

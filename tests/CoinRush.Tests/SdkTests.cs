@@ -23,7 +23,7 @@ namespace CoinRush.Tests
             using (var game = new Game())
             {
                 game.Tap("SkinsButton");
-                Assert.Equal(0, Count(game, "Channel ads: show"));
+                Assert.Equal(0, game.Count("Channel ads: show"));
                 Assert.True(game.RunUntilLogged("Channel ads: node 1 loaded", 1f));
 
                 game.Tap("Skin10");
@@ -32,10 +32,10 @@ namespace CoinRush.Tests
                 game.Tap("SkinsCloseButton");
                 Host.Run(10.5f);
 
-                Assert.Equal(1, Count(game, "Channel ads: node 3 rewarded"));
-                Assert.Equal(1, Count(game, "Channel ads: show node 4"));
-                Assert.Equal(2, Count(game, "Channel ads: show node 2"));
-                Assert.Equal(2, Count(game, "Channel ads: create node 4"));
+                Assert.Equal(1, game.Count("Channel ads: node 3 rewarded"));
+                Assert.Equal(1, game.Count("Channel ads: show node 4"));
+                Assert.Equal(2, game.Count("Channel ads: show node 2"));
+                Assert.Equal(2, game.Count("Channel ads: create node 4"));
             }
         }
 
@@ -77,7 +77,7 @@ namespace CoinRush.Tests
                 Host.Pause(true);
                 Host.Pause(false);
 
-                Assert.Equal(2, Count(game, "PSDK: the app is ready"));
+                Assert.Equal(2, game.Count("PSDK: the app is ready"));
             }
         }
 
@@ -124,7 +124,7 @@ namespace CoinRush.Tests
                 Host.Run(0.5f);
                 Assert.True(Game.Active("NativeCampaign"));
                 Assert.False(PSDKWrapper.Instance.IsPurchased("noads"));
-                int hidden = Count(game, "PSDK banners: hide");
+                int hidden = game.Count("PSDK banners: hide");
 
                 var button = new GameObject("ToggleAdsButton", typeof(Button));
                 new GameObject("Label", typeof(Text)).transform.SetParent(button.transform);
@@ -134,7 +134,7 @@ namespace CoinRush.Tests
                 button.GetComponent<ToggleAds>().Toggle();
                 game.Tap("RetryButton");
 
-                Assert.Equal(hidden + 1, Count(game, "PSDK banners: hide"));
+                Assert.Equal(hidden + 1, game.Count("PSDK banners: hide"));
                 Assert.True(Host.RunUntil(() => Game.Active("StartRunMenu"), 2f));
                 Assert.False(game.Logged("PSDK location show: retry"));
             }
@@ -209,11 +209,6 @@ namespace CoinRush.Tests
             return new[] { "is5Min", "is10Min", "is20Min", "is30Min", "is60Min" }
                 .Select(f => (bool)typeof(CalralorSDKManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CalralorSDKManager.instance))
                 .ToArray();
-        }
-
-        private static int Count(Game game, string text)
-        {
-            return game.Log.Split(text).Length - 1;
         }
 
         private static bool Ordered(string log, params string[] lines)
