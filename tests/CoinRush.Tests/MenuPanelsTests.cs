@@ -1,5 +1,4 @@
 using System;
-using System.Text.RegularExpressions;
 using CoinRush.Components.GameComponents;
 using CoinRush.Data;
 using HyperCasual.PsdkSupport;

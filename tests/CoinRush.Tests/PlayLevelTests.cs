@@ -4,7 +4,6 @@ using CoinRush.Components;
 using CoinRush.Components.GameComponents;
 using CoinRush.Components.SegmentComponents;
 using CoinRush.Data;
-using HyperCasual.PsdkSupport;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
