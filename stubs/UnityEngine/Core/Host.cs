@@ -137,8 +137,6 @@ namespace UnityEngine
         public static void KeyDown(KeyCode key)
         {
             Input.keysDown.Add(key);
-            Input.keysHeld.Add(key);
-            Input.keysToRelease.Add(key);
         }
 
         // Sends OnApplicationPause(paused) to every active and enabled behaviour.

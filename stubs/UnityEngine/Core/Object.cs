@@ -28,11 +28,6 @@ namespace UnityEngine
             objectName = value;
         }
 
-        public int GetInstanceID()
-        {
-            return id;
-        }
-
         public override string ToString()
         {
             return name;

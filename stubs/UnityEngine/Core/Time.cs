@@ -32,11 +32,6 @@ namespace UnityEngine
             get { return (float)unscaledD; }
         }
 
-        public static float realtimeSinceStartup
-        {
-            get { return (float)unscaledD; }
-        }
-
         public static int frameCount { get; internal set; }
 
         internal static void Reset()

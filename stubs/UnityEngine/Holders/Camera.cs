@@ -4,7 +4,5 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-
-        public float fieldOfView { get; set; } = 60f;
     }
 }

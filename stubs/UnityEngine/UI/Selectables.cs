@@ -83,7 +83,5 @@ namespace UnityEngine.UI
         public RectTransform content { get; set; }
 
         public float horizontalNormalizedPosition { get; set; }
-
-        public float verticalNormalizedPosition { get; set; }
     }
 }
