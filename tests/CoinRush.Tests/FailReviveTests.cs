@@ -67,14 +67,18 @@ namespace CoinRush.Tests
         }
 
         [Fact]
-        public void ReviveWithCoinsNeedsItsCost()
+        public void ReviveWithCoinsNeedsItsCostWhichAVideoGives()
         {
             using var game = Started(1);
             FallOff(32f, "LevelReviveHud");
             int before = Bank.CurrentAmount;
             game.Tap("ReviveWithCoinsButton");
             Assert.True(Game.Active("LevelReviveHud") && Run.StartType == RunStartType.New && Bank.CurrentAmount == before);
-            Bank.Add(Constants.REVIVE_COST);
+            Host.Run(2f);
+            game.Tap("VideoCoinsButton");
+            Assert.True(Until(() => Bank.CurrentAmount == before + Constants.REVIVE_COST, 0.5f));
+            Host.Run(0.1f);
+            Assert.Equal("5", Text("Counter"));
             game.Tap("ReviveWithCoinsButton");
             Assert.True(Bank.CurrentAmount == before && Run.StartType == RunStartType.Revive);
         }

@@ -3,6 +3,7 @@ using CoinRush.Components;
 using CoinRush.Components.UIComponents;
 using CoinRush.Data;
 using CoinRush.Skins;
+using CoinRush.UI.Buttons;
 using CoinRush.UIComponents;
 using HyperCasual.PsdkSupport;
 using TMPro;
@@ -81,6 +82,10 @@ namespace CoinRush.Start
             revive.reviveButton = AddButton(hud, "ReviveButton", revive.ClickedRevive);
             revive.reviveWithCurrencyButton = AddButton(hud, "ReviveWithCoinsButton", revive.ClickedReviveWithCurrency);
             revive.retryButton = AddButton(hud, "ReviveRetryButton", revive.ClickedRetry);
+            // A video for coins to revive with; the attempt restarts the countdown.
+            var videoCoins = AddButton(hud, "VideoCoinsButton", null, typeof(RVConsumableButton)).GetComponent<RVConsumableButton>();
+            videoCoins.reward = Constants.REVIVE_COST;
+            videoCoins.GetComponent<Button>().onClick.AddListener(videoCoins.Clicked);
             return hud;
         }
 
