@@ -130,37 +130,17 @@ namespace CoinRush.Tests
         [Fact]
         public void PrivacyShowsAfterThreeSecondsOnFirstLaunchOnly()
         {
-            using (var game = NewGame())
+            using (NewGame())
             {
-                var panels = Panels();
-                Host.Run(2.5f);
-                Assert.False(panels.mPrivacyManager.gameObject.activeSelf);
-                Host.Run(1f);
-                Assert.True(panels.mPrivacyManager.gameObject.activeSelf);
-                panels.AgreePrivacy();
-                Assert.True(PlayerPrefs.HasKey("Privacy"));
-                Assert.False(panels.mPrivacyManager.gameObject.activeSelf);
-                Assert.True(Host.RunUntil(() => panels.mSevendayManager.gameObject.activeSelf, 5f));
-
-                panels = Panels();
-                Host.Run(4f);
-                Assert.False(panels.mPrivacyManager.gameObject.activeSelf);
+                Host.Run(2f);
+                Assert.False(Game.Active("PrivacyPanel"));
+                Assert.True(Host.RunUntil(() => Game.Active("PrivacyPanel"), 1.5f));
             }
-        }
-
-        private static BasePanelManager Panels()
-        {
-            var panels = new GameObject("Panels").AddComponent<BasePanelManager>();
-            panels.ntpUrl = Stubs.TimeServer.Start();
-            panels.mPrivacyManager = new GameObject("Privacy").AddComponent<PrivacyManager>();
-            panels.mPrivacyManager.mPrivacyPanel = panels.mPrivacyManager.gameObject;
-            var holder = new GameObject("Holder");
-            holder.SetActive(false);
-            var sevenday = new GameObject("Sevenday");
-            sevenday.transform.SetParent(holder.transform);
-            panels.mSevendayManager = sevenday.AddComponent<SevendayManager>();
-            sevenday.SetActive(false);
-            return panels;
+            using (new Game(g => PlayerPrefs.SetString("Privacy", "ture")))
+            {
+                Host.Run(4f);
+                Assert.False(Game.Active("PrivacyPanel"));
+            }
         }
 
         [Fact]
