@@ -1,3 +1,4 @@
+using System.Linq;
 using CoinRush.Components;
 using CoinRush.Components.GameComponents;
 using CoinRush.Skins;
@@ -61,6 +62,21 @@ namespace CoinRush.Tests
                 game.Tap("WatchVideoButton");
                 Assert.Equal(105, PlayerPrefs.GetInt("Currency"));
                 Assert.Equal("105", Text("SkinsScreen", "ShopCoins"));
+            }
+        }
+
+        [Fact]
+        public void AfterARewardTheCoinIconsFlyToTheBalance()
+        {
+            using (var game = Launch())
+            {
+                var reward = Object.FindObjectOfType<RewardAnimationManager>();
+                game.Tap("LuckyWheelButton");
+                game.Tap("Turn_Wheel_Btn");
+                Assert.True(Host.RunUntil(() => reward.coins.All(c => c.gameObject.activeSelf), 6f));
+                Assert.DoesNotContain(reward.coins, c => c.localPosition == reward.rewardCoinPosition.localPosition);
+
+                Assert.True(Host.RunUntil(() => reward.coins.All(c => c.localPosition == reward.rewardCoinPosition.localPosition), 2f));
             }
         }
 
