@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using CoinRush.Components;
 using TMPro;
 using UnityEngine;
@@ -94,14 +93,10 @@ namespace CoinRush.Start
         /// </summary>
         private static void PacketSpawnPoint(Transform prefabs)
         {
-            var point = GameStart.Child(prefabs, "SpawnPointHongBao", typeof(SpawnPointHongBao)).GetComponent<SpawnPointHongBao>();
-            point.refImage = GameStart.Child(point.transform, "RefImage", typeof(SpriteRenderer));
-            point.spawnPointData = (SpawnPointData)RuntimeHelpers.GetUninitializedObject(typeof(SpawnPointData));
-            point.collectableCoinPrefab = GameStart.Child(prefabs, "CollectableHongBao", typeof(BoxCollider), typeof(CollectableHongBao));
-            point.collectableCoinPrefab.GetComponent<BoxCollider>().isTrigger = true;
-            point.collectableCoinPrefab.GetComponent<CollectableHongBao>().collectableCoinBody =
-                GameStart.Child(point.collectableCoinPrefab.transform, "Body", typeof(MeshFilter), typeof(MeshRenderer));
-            prefabs.Find("Accelerator").GetComponentInChildren<SpawnArea>(true).spawnPoint_HongBao = point.gameObject;
+            var packet = SegmentTemplates.Collectable(prefabs, "CollectableHongBao", typeof(CollectableHongBao));
+            packet.GetComponent<CollectableHongBao>().collectableCoinBody = packet.transform.Find("Body").gameObject;
+            var point = SegmentTemplates.SpawnPointTemplate(prefabs, "SpawnPointHongBao", typeof(SpawnPointHongBao), packet);
+            prefabs.Find("Accelerator").GetComponentInChildren<SpawnArea>(true).spawnPoint_HongBao = point;
         }
 
         private static TextMeshProUGUI Label(GameObject parent, string name)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -149,15 +150,32 @@ namespace CoinRush.Start
         /// </summary>
         internal static GameObject SpawnPointTemplate(Transform prefabs)
         {
-            var coin = GameStart.Child(prefabs, "CollectableCoin", typeof(BoxCollider), typeof(CollectableCoin));
-            coin.GetComponent<BoxCollider>().isTrigger = true;
-            coin.GetComponent<CollectableCoin>().collectableCoinBody = GameStart.Child(coin.transform, "Body", typeof(MeshFilter), typeof(MeshRenderer));
+            var coin = Collectable(prefabs, "CollectableCoin", typeof(CollectableCoin));
+            coin.GetComponent<CollectableCoin>().collectableCoinBody = coin.transform.Find("Body").gameObject;
+            return SpawnPointTemplate(prefabs, "SpawnPoint", typeof(SpawnPoint), coin);
+        }
 
-            var point = GameStart.Child(prefabs, "SpawnPoint", typeof(SpawnPoint)).GetComponent<SpawnPoint>();
+        /// <summary>
+        /// A spawn point prefab of the given SpawnPoint type that spawns collectable.
+        /// </summary>
+        internal static GameObject SpawnPointTemplate(Transform prefabs, string name, Type type, GameObject collectable)
+        {
+            var point = GameStart.Child(prefabs, name, type).GetComponent<SpawnPoint>();
             point.refImage = GameStart.Child(point.transform, "RefImage", typeof(SpriteRenderer));
-            point.collectableCoinPrefab = coin;
+            point.collectableCoinPrefab = collectable;
             point.spawnPointData = NewSpawnPointData();
             return point.gameObject;
+        }
+
+        /// <summary>
+        /// A trigger collectable prefab of the given type, with the Body it shows.
+        /// </summary>
+        internal static GameObject Collectable(Transform prefabs, string name, Type type)
+        {
+            var collectable = GameStart.Child(prefabs, name, typeof(BoxCollider), type);
+            collectable.GetComponent<BoxCollider>().isTrigger = true;
+            GameStart.Child(collectable.transform, "Body", typeof(MeshFilter), typeof(MeshRenderer));
+            return collectable;
         }
 
         private static GameObject NewSegment(Transform prefabs, string name, float length, float endHeight)
