@@ -1,5 +1,5 @@
+using CoinRush.Components;
 using CoinRush.Utilities.GameUtilities;
-using HyperCasual.Core.Data;
 using UnityEngine;
 
 public static class Utils
@@ -18,6 +18,6 @@ public static class Utils
     /// </summary>
     public static float RandomMod(float mod)
     {
-        return new Interval(-mod, mod).GetRandom();
+        return RandomizeTransformData.GenerateRandom(mod);
     }
 }

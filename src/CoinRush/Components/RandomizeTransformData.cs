@@ -49,7 +49,7 @@ namespace CoinRush.Components
                 GenerateRandom(range.z));
         }
 
-        private float GenerateRandom(float range)
+        internal static float GenerateRandom(float range)
         {
             // Each axis is drawn from -range to range, so a range of 2 spans 4 units centred on
             // zero.
