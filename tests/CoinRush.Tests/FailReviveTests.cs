@@ -40,6 +40,26 @@ namespace CoinRush.Tests
             Assert.Same(face.StressedMaterial, face.ChangeTarget.sharedMaterial);
         }
 
+        // The obstacle stops the coin, and the retried level, its menu left up a while, leads to a
+        // playable next level.
+        [Fact]
+        public void AfterAnObstacleDeathTheRetriedLevelLeadsToAPlayableNextLevel()
+        {
+            using var game = Started();
+            Past(55f, 10f);
+            Steer(20f);
+            Assert.True(Shows("LevelFailedMenu", 10f) && game.Logged("segmentName=Gate, lastSegmentName=SideBlocks, segmentNumber=4, obstacleName=GateRight"));
+            Assert.InRange(int.Parse(Text("Percentage").TrimEnd('%')), 1, 99);
+            Host.PointerUp();
+            game.Tap("RetryButton");
+            Assert.True(Shows("StartRunMenu", 2f));
+            game.Tap("StartRunMenu");
+            Assert.True(Shows("LevelCompletedMenu", 30f));
+            Host.Run(20f);
+            game.Tap("NextLevelButton");
+            Assert.True(game.RunUntilLogged("missionCompleted isTutorial=False, missionID=2", 60f) && !game.Logged("missionFailed isTutorial=False, missionID=2"));
+        }
+
         [Fact]
         public void AFallStopsTheCamerasAndShowsTheFailedMenuWithThePercentage()
         {

@@ -97,8 +97,6 @@ namespace CoinRush.Start
                 typeof(CoinParticles), typeof(FallDetector), typeof(ColliderTriggerReporter3D));
             go.tag = "Player";
             go.transform.position = position;
-            // Drag stands in for rolling friction: the coin comes to rest in the end tunnel.
-            go.GetComponent<Rigidbody>().drag = 1f;
             go.GetComponent<BoxCollider>().size = new Vector3(0.4f, 1f, 1f);
 
             var coin = go.GetComponent<Coin>();

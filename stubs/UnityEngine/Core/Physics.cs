@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: plain physics with axis-aligned boxes (colliders, rigidbodies, raycasts,
-// trigger and collision messages). No rotation solving, friction or bounce.
+// trigger and collision messages). Solid boxes stop bodies at their faces; no rotation solving, friction or bounce.
 using System;
 using System.Collections.Generic;
 
@@ -242,7 +242,8 @@ namespace UnityEngine
                 && amin.z < bmax.z + eps && amax.z > bmin.z - eps;
         }
 
-        // One fixed step: move the bodies, rest them on boxes below, then send contact messages.
+        // One fixed step: move the bodies, rest them on boxes below, stop them at the sides of boxes, then
+        // send contact messages.
         internal static void Step(float dt)
         {
             foreach (Rigidbody rb in bodies.ToArray())
@@ -267,11 +268,11 @@ namespace UnityEngine
                 v = v * Math.Max(0f, 1f - rb.drag * dt);
             }
             List<Collider> own = rb.detectCollisions ? rb.Colliders().FindAll(c => !c.isTrigger) : new List<Collider>();
-            List<float> bottoms = new List<float>();
+            List<(Vector3, Vector3)> before = new List<(Vector3, Vector3)>();
             foreach (Collider c in own)
             {
-                c.WorldBox(out Vector3 min, out Vector3 _);
-                bottoms.Add(min.y);
+                c.WorldBox(out Vector3 min, out Vector3 max);
+                before.Add((min, max));
             }
             rb.transform.position = rb.transform.position + v * dt;
             if (v.y < 0f && own.Count > 0)
@@ -288,7 +289,7 @@ namespace UnityEngine
                             continue;
                         }
                         other.WorldBox(out Vector3 omin, out Vector3 omax);
-                        if (Overlap(min, max, omin, omax, 0f) && bottoms[i] >= omax.y - Epsilon)
+                        if (Overlap(min, max, omin, omax, 0f) && before[i].Item1.y >= omax.y - Epsilon)
                         {
                             landed = true;
                             lift = Math.Max(lift, omax.y - min.y);
@@ -301,7 +302,45 @@ namespace UnityEngine
                     v.y = 0f;
                 }
             }
+            for (int i = 0; i < own.Count; i++)
+            {
+                foreach (Collider other in colliders)
+                {
+                    if (other.isTrigger || !other.Participates || own.Contains(other) || !Solid(other))
+                    {
+                        continue;
+                    }
+                    own[i].WorldBox(out Vector3 min, out Vector3 max);
+                    other.WorldBox(out Vector3 omin, out Vector3 omax);
+                    if (Overlap(min, max, omin, omax, 0f) && min.y < omax.y - Epsilon && max.y > omin.y + Epsilon)
+                    {
+                        StopAtSide(rb, ref v, before[i], min, max, omin, omax);
+                    }
+                }
+            }
             rb.velocity = v;
+        }
+
+        // A body that moved into the side of a solid box stops at the face it crossed (on x or z, the
+        // one it crossed last in the step) and loses its velocity along that axis.
+        private static void StopAtSide(Rigidbody rb, ref Vector3 v, (Vector3, Vector3) before, Vector3 min, Vector3 max, Vector3 omin, Vector3 omax)
+        {
+            var (pmin, pmax) = before;
+            float pushX = pmax.x <= omin.x + Epsilon ? omin.x - max.x : pmin.x >= omax.x - Epsilon ? omax.x - min.x : float.NaN;
+            float pushZ = pmax.z <= omin.z + Epsilon ? omin.z - max.z : pmin.z >= omax.z - Epsilon ? omax.z - min.z : float.NaN;
+            // The share of the step's move spent inside the box on each axis; the smaller came last.
+            float inX = Math.Abs(pushX) / Math.Max(Math.Abs(min.x - pmin.x), 1e-6f);
+            float inZ = Math.Abs(pushZ) / Math.Max(Math.Abs(min.z - pmin.z), 1e-6f);
+            if (!float.IsNaN(pushX) && (float.IsNaN(pushZ) || inX <= inZ))
+            {
+                rb.transform.position = rb.transform.position + new Vector3(pushX, 0f, 0f);
+                v.x = 0f;
+            }
+            else if (!float.IsNaN(pushZ))
+            {
+                rb.transform.position = rb.transform.position + new Vector3(0f, 0f, pushZ);
+                v.z = 0f;
+            }
         }
 
         // A collider of a body that does not detect collisions takes no part.
