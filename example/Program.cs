@@ -39,6 +39,7 @@ public static class Program
                 Console.WriteLine(Help);
             }
         }
+        Host.Quit();
         Stubs.TimeServer.Stop();
     }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using CoinRush.Components;
 using UnityEngine;
 using Xunit;
@@ -23,9 +24,29 @@ namespace CoinRush.Tests
             RestoreStatics();
             Host.Seed(7);
             beforeStart?.Invoke(this);
+            Start();
+        }
+
+        // The tests keep PlayerPrefs in a file of their own, never the user's.
+        [ModuleInitializer]
+        internal static void KeepPrefsApart()
+        {
+            Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "CoinRush.Tests-" + Environment.ProcessId, "PlayerPrefs.json"));
+        }
+
+        private void Start()
+        {
             Host.Start(typeof(Coin).Assembly);
             Assert.True(Host.RunUntil(() => RunManager.Instance != null && Logged("LevelCameraManager::Resetting Cameras"), 15f));
             Host.Run(0.5f);
+        }
+
+        // The app quits and is launched again, as a new process with the kept PlayerPrefs.
+        public void Restart()
+        {
+            Host.Quit();
+            RestoreStatics();
+            Start();
         }
 
         public string Log => log.ToString();

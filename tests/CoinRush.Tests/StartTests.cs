@@ -1,3 +1,5 @@
+using CoinRush.Components.GameComponents;
+using UnityEngine;
 using Xunit;
 
 namespace CoinRush.Tests
@@ -15,6 +17,26 @@ namespace CoinRush.Tests
 
                 Assert.False(Game.Active("StartRunMenu"));
                 Assert.True(game.RunUntilLogged("++++Last Segment ::Straight", 10f));
+            }
+        }
+
+        // What the game saved is read back when it is launched again.
+        [Fact]
+        public void TheLevelCoinsAndPrivacyAnswerAreKeptForTheNextLaunch()
+        {
+            using (var game = new Game())
+            {
+                Assert.True(Host.RunUntil(() => Game.Active("AgreePrivacyButton"), 5f));
+                game.Tap("AgreePrivacyButton");
+                game.Tap("StartRunMenu");
+                Assert.True(Play.Shows("LevelCompletedMenu", 30f));
+                int coins = GameCurrencyManager.Instance.CurrentAmount;
+                game.Restart();
+                Host.Run(4f);
+                Assert.False(Game.Active("PrivacyPanel"));
+                game.Tap("StartRunMenu");
+                Host.Run(0.1f);
+                Assert.True(Play.Text("LevelName") == "等级 2" && GameCurrencyManager.Instance.CurrentAmount == coins && coins > 0);
             }
         }
     }

@@ -21,6 +21,7 @@ namespace CoinRush.UIComponents
 
         public void OnEnable()
         {
+            IsOn = PlayerPrefs.GetInt("unlockedAllSkins") == 1;
             Button.GetComponentInChildren<Text>().text = IsOn ? "On" : "Off";
         }
     }

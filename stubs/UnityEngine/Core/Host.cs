@@ -33,6 +33,13 @@ namespace UnityEngine
             SceneManager.LoadScene(0);
         }
 
+        // The app ends as on a phone: PlayerPrefs are written, and the next Start reads them as a new launch.
+        public static void Quit()
+        {
+            PlayerPrefs.Save();
+            PlayerPrefs.Forget();
+        }
+
         // Everything back to nothing, PlayerPrefs and registered scenes included (for tests).
         public static void ResetAll()
         {
