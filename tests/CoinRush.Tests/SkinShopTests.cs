@@ -93,7 +93,7 @@ namespace CoinRush.Tests
         }
 
         [Fact]
-        public void TheShopShowsFramesLocksCountsAndHidesHongbao()
+        public void TheShopListsEverySkinWithFramesLocksAndCounts()
         {
             using (Shop(highestLevel: 0))
             {
@@ -101,10 +101,11 @@ namespace CoinRush.Tests
                 Assert.Equal(Color.white, Frame("Skin02"));
                 Assert.Equal(new Color(0.27f, 0.27f, 0.26f, 1f), Frame("Skin03"));
                 Assert.Equal("通过 2 关", Text("SkinsScreen", "Scroll/SkinGrid/Skin03/RegularInfo/LockText"));
-                Assert.Equal("2/13", Text("SkinsScreen", "Count"));
-                Assert.Equal(2f / 13, Ui("SkinsScreen", "ProgressFill").GetComponent<Image>().fillAmount);
+                Assert.Equal("2/12", Text("SkinsScreen", "Count"));
+                Assert.Equal(2f / 12, Ui("SkinsScreen", "ProgressFill").GetComponent<Image>().fillAmount);
                 Assert.Equal("2", Text("SkinsScreen", "UnlockedSkins"));
-                Assert.False(Ui("SkinsScreen", "Scroll/PremiumGrid/Hongbao").activeSelf);
+                Assert.Equal(" / 12", Text("SkinsScreen", "TotalSkins"));
+                Assert.All(SkinsState.instance.skinsData.list, skin => Assert.True(Game.Active(skin.id)));
             }
         }
 
@@ -129,16 +130,16 @@ namespace CoinRush.Tests
         [Fact]
         public void APremiumSkinIsBoughtWithEnoughCoinsThenSelected()
         {
-            using (var game = Shop(coins: 150))
+            using (var game = Shop(coins: 350))
             {
-                game.Tap("Skin10");
-                Assert.Equal("100", Text("PurchaseSkinScreen", "Price"));
-                Assert.Equal("150 金币", Text("PurchaseSkinScreen", "Balance"));
+                game.Tap("Skin12");
+                Assert.Equal("300", Text("PurchaseSkinScreen", "Price"));
+                Assert.Equal("350 金币", Text("PurchaseSkinScreen", "Balance"));
 
                 game.Tap("PurchaseButton");
 
                 Assert.Equal(50, PlayerPrefs.GetInt("Currency"));
-                Assert.Equal("Skin10", Worn());
+                Assert.Equal("Skin12", Worn());
                 Assert.True(game.Logged("achievement YOUR_ACHIEVEMENT_ID_5"));
                 game.Tap("SkinsCloseButton");
                 Assert.True(game.Logged("visitResult=purchased"));
@@ -195,7 +196,7 @@ namespace CoinRush.Tests
                 var skins = SkinsState.instance.skinsData;
 
                 toggle.Toggle();
-                Assert.Equal(13, skins.UnlockedCount);
+                Assert.Equal(12, skins.UnlockedCount);
                 toggle.Toggle();
                 Assert.Equal(1, skins.UnlockedCount);
             }

@@ -152,13 +152,17 @@ namespace CoinRush.Skins
         }
         
         /// <summary>
-        /// Assumes at least 12 views; fewer throws. Removing from allViews but not allViewLists
-        /// shifts every later index in allViews by one relative to allViewLists.
+        /// Hides the "Hongbao" view when it is listed (LoadToGrid already leaves it inactive and
+        /// unlisted). Removing from allViews but not allViewLists shifts every later index in
+        /// allViews by one relative to allViewLists.
         /// </summary>
         public void RefreshPremiumSkinView()
         {
-            allViews.RemoveAt(11);
-            allViewLists[11].SetActive(false);
+            int hongbao = allViewLists.FindIndex(view => view.name == "Hongbao");
+            if (hongbao < 0)
+                return;
+            allViews.RemoveAt(hongbao);
+            allViewLists[hongbao].SetActive(false);
         }
 
         private void OnEnable()
@@ -168,8 +172,8 @@ namespace CoinRush.Skins
                 skinView.RefreshView();
             }
 
-            // CurrentSkinIndex is used as an allViews index, so after the removal at 11 any skin
-            // past it is selected one slot off unless the data index accounts for it.
+            // CurrentSkinIndex is used as an allViews index, so a skin past a removed "Hongbao"
+            // view is selected one slot off unless the data index accounts for it.
             SelectIndex(skinsData.CurrentSkinIndex);
 
             if (progressDisplay != null)

@@ -36,8 +36,8 @@ namespace CoinRush.Start
 
         /// <summary>
         /// Normal skins first (a default, then eight unlocked by completed levels), then the premium
-        /// ones bought with coins; the third is double-sided. The shop hides the "Hongbao" view and
-        /// then the twelfth of the others, so twelve besides "Hongbao" are needed.
+        /// ones bought with coins; the third is double-sided. Only skins the shop shows: the counts
+        /// and the skin achievements take every skin in the list.
         /// </summary>
         internal static SkinsData Skins()
         {
@@ -48,7 +48,6 @@ namespace CoinRush.Start
             data.list.Add(Skin("Skin10", "Coin 10", false, true, 100, "100 金币"));
             data.list.Add(Skin("Skin11", "Coin 11", false, true, 200, "200 金币"));
             data.list.Add(Skin("Skin12", "Coin 12", false, true, 300, "300 金币"));
-            data.list.Add(Skin("Hongbao", "Hongbao", false, true, 500, "500 金币"));
             data.list[2].isDoubleSidedSkin = true;
             return data;
         }
