@@ -9,6 +9,7 @@ public class SkipButton : MonoBehaviour
 
     private void OnEnable()
     {
+        skipButton.SetActive(true);
     }
 
     private void OnDisable()

@@ -154,6 +154,9 @@ namespace CoinRush.Tests
             Assert.True(Shows("StartRunMenu", 1f) && Bank.CurrentAmount == before);
             Assert.Equal(2, GamePrefs.GetCurrentLevel());
             Assert.Equal(StartPosition, Player.transform.position);
+            game.Tap("StartRunMenu");
+            FallOff(5f, "LevelFailedMenu");
+            Assert.True(Game.Active("SkipButton"));
         }
 
         [Theory]

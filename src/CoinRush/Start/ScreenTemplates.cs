@@ -48,14 +48,13 @@ namespace CoinRush.Start
 
         private static GameObject Failed(Transform prefabs)
         {
-            var menu = Ui(prefabs, "LevelFailedMenu", typeof(NativeCampaignElement), typeof(PercentageCompletedDisplay));
+            var menu = Ui(prefabs, "LevelFailedMenu", typeof(NativeCampaignElement), typeof(PercentageCompletedDisplay), typeof(SkipButton));
             Label<TextMeshProUGUI>(menu, "Title", "失败");
             menu.GetComponent<NativeCampaignElement>().Display = Ui(menu.transform, "NativeCampaign");
             menu.GetComponent<PercentageCompletedDisplay>().Display = Label<TextMeshProUGUI>(menu, "Percentage", "0%").gameObject;
             AddButton(menu, "RetryButton", null, typeof(RetryCurrentLevelOnClick));
-            var skip = AddButton(menu, "SkipButton", null, typeof(SkipButton));
-            skip.GetComponent<SkipButton>().skipButton = skip;
-            skip.GetComponent<Button>().onClick.AddListener(skip.GetComponent<SkipButton>().SkipButtonClicked);
+            var skip = menu.GetComponent<SkipButton>();
+            skip.skipButton = AddButton(menu, "SkipButton", skip.SkipButtonClicked);
             return menu;
         }
 
