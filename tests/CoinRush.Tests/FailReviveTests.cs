@@ -166,11 +166,18 @@ namespace CoinRush.Tests
         {
             using var game = Started();
             Host.Run(2f);
+            Steer(20f);
+            Host.Run(0.3f);
+            Host.PointerUp();
             game.Tap("PauseButton");
             game.Tap(button);
             Assert.True(Shows("StartRunMenu", 2f) && Player.transform.position == StartPosition);
             game.Tap("StartRunMenu");
             Assert.True(Heard("CoinRoll", 0.2f) && Time.timeScale == 1f);
+            Host.Run(1f);
+            Host.PointerDown(new Vector2(540f, 960f));
+            Host.Run(0.5f);
+            Assert.Equal(0f, Player.targetRatio);
         }
 
         [Fact]
@@ -203,6 +210,20 @@ namespace CoinRush.Tests
             Steer(50f);
             Assert.True(Past(37f, 2f) && Player.alive);
             Assert.True(Shows("StartRunMenu", 5f) && Run.StartType == RunStartType.Revive && !game.Logged("Handling Run Failed"));
+        }
+
+        // A god-mode revive leaves one layout and one finish, as a revive from the revive screen does.
+        [Fact]
+        public void AGodModeReviveLeavesOneLayoutAndOneFinish()
+        {
+            using var game = New();
+            game.Tap("GodModeButton");
+            game.Tap("StartRunMenu");
+            FallOff(15f, "StartRunMenu");
+            game.Tap("StartRunMenu");
+            Assert.True(Shows("LevelCompletedMenu", 30f));
+            Host.Run(10f);
+            Assert.True(GamePrefs.GetCurrentLevel() == 1 && game.Count("Handling Run Completed") == 1);
         }
     }
 }

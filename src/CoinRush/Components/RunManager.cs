@@ -486,6 +486,8 @@ namespace CoinRush.Components
         {
             if (godModeActive)
             {
+                Joystick.Instance.Disconnect();
+                GetComponent<LevelLayoutManager>().HandleRunFailed();
                 InitializeReviveRun();
                 yield break;
             }
@@ -667,6 +669,7 @@ namespace CoinRush.Components
             segmentIndex = 0;
 
             CameraController.Instance.EndShakeCamera();
+            Joystick.Instance.Disconnect();
             GetComponent<LevelLayoutManager>().HandleRunFailed();
             InitializeRetryRun();
         }
