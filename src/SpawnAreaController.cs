@@ -27,7 +27,7 @@ public class SpawnAreaController : MonoBehaviour
     /// Clears per-run state before areas announce again; otherwise row totals and the area list
     /// would carry over between runs.
     /// </summary>
-    private void Initialize(object sender, EventArgs e)
+    public void Initialize(object sender, EventArgs e)
     {
         totalNumberOfRows = 0;
         allSpawnAreas.Clear();

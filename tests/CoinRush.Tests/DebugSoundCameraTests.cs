@@ -50,6 +50,12 @@ namespace CoinRush.Tests
                 Assert.Equal("Current Level: 4", Text("CurrentLevel"));
                 Assert.True(game.Logged("Getting Generator::Level::3"));
                 Assert.InRange(Layout.LayoutTemplate.Count, 7, 9);
+                // Coins go to the new layout's spawn areas only.
+                int areas = Object.FindObjectsOfType<SpawnArea>().Length;
+                int spawned = game.Count("Total Rows:");
+                game.Tap("StartRunMenu");
+                Host.Run(0.5f);
+                Assert.Equal(areas, game.Count("Total Rows:") - spawned);
             }
         }
 
