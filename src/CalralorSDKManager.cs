@@ -4,6 +4,7 @@ using EvneTix.Channel;
 using EvneTix.ChannelAds.Common;
 using EvneTix.ChannelSDK.Common;
 using System.Collections.Generic;
+using HyperCasual.PsdkSupport;
 /// <summary>
 /// Singleton that owns the channel client and the four ad clients; the instance set in Awake
 /// survives scene loads.
@@ -327,10 +328,12 @@ public class CalralorSDKManager : MonoBehaviour
     //====================================================外部广告调用点=================================================
     public void TrackEvent(string event_name, string event_type)
     {
+        LogDNA.Send(event_name, new Dictionary<string, object> { { "type", event_type } });
     }
 
     public void PostEvent(string event_name, string event_type)
     {
+        TrackEvent(event_name, event_type);
     }
     //========================================展示大视频================================================
     public void WatchFullVideo(int nodeIndex)
