@@ -9,7 +9,6 @@ namespace TabTale.Plugins.PSDK
     public class PsdkEventSystem : PsdkSingleton<PsdkEventSystem>
     {
         public event Action onPsdkReady;
-        public event Action<string, long> onLocationLoadedEvent;
         public event Action<string, long> onShownEvent;
         public event Action<string, long> onClosedEvent;
         public event Action<string, long> onShownFailedEvent;
@@ -27,6 +26,7 @@ namespace TabTale.Plugins.PSDK
         public event Action onConfigurationLoadedEvent;
         public event Action<string, Dictionary<string, object>> OnRequestEngagementCompleteEvent;
 #pragma warning restore CS0067
+        public event Action<string, long> onLocationLoadedEvent;
         public event Action<AppLifeCycleResumeState> onResumeEvent;
 
         /// <summary>
@@ -47,7 +47,8 @@ namespace TabTale.Plugins.PSDK
         }
 
         /// <summary>
-        /// Back from the background, the PSDK reports a new session.
+        /// Back from the background, the PSDK reports a new session, then loads its session start
+        /// location on the next frame.
         /// </summary>
         private void OnApplicationPause(bool paused)
         {
@@ -55,6 +56,11 @@ namespace TabTale.Plugins.PSDK
                 return;
             UnityEngine.Debug.Log("PSDK app life cycle: resumed, new session");
             onResumeEvent?.Invoke(AppLifeCycleResumeState.ALCRS_NEW_SESSION);
+            OnFollowingFrames(() =>
+            {
+                UnityEngine.Debug.Log("PSDK location loaded: sessionStart");
+                onLocationLoadedEvent?.Invoke("sessionStart", 0L);
+            });
         }
 
         internal void RaisePsdkReady() => onPsdkReady?.Invoke();
