@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public static class Program
 {
     private const string Help =
-        "commands: wait S | tap NAME | press X Y | drag X Y | release | back | type NAME TEXT | background | foreground | show | quit";
+        "commands: wait S | tap NAME | press X Y | drag X Y | release | back | type NAME TEXT | background | foreground | offline | online | show | quit";
 
     public static void Main()
     {
@@ -81,6 +81,11 @@ public static class Program
             case "background":
             case "foreground":
                 Host.Pause(words[0] == "background");
+                Host.Frame();
+                break;
+            case "offline":
+            case "online":
+                Host.InternetReachable = words[0] == "online";
                 Host.Frame();
                 break;
             case "show":
