@@ -173,7 +173,8 @@ namespace CoinRush.Tests
         {
             using (var game = NewGame())
             {
-                RunManager.Instance.ShowRateUs(true);
+                OpenSettings(game);
+                game.Tap("RateUsButton");
                 game.Tap("RateLaterButton");
                 Assert.True(game.Logged("popupResult=later"));
                 Assert.False(Game.Active("LevelCompletedMenu"));

@@ -54,15 +54,35 @@ namespace CoinRush.Tests
         }
 
         [Fact]
-        public void EachOnlineTimeMilestoneIsReachedOnce()
+        public void EachReturnFromTheBackgroundInPlayShowsTheSessionStartOnce()
         {
-            using (new Game())
+            using (var game = new Game())
+            {
+                game.Tap("StartRunMenu");
+                Host.Run(1f);
+                int shown = game.Count("PSDK location closed: sessionStart");
+                foreach (int returns in new[] { 1, 2 })
+                {
+                    Host.Pause(true);
+                    Host.Pause(false);
+                    Host.Run(0.5f);
+                    Assert.Equal(shown + returns, game.Count("PSDK location closed: sessionStart"));
+                    game.Tap("ResumeButton");
+                }
+            }
+        }
+
+        [Fact]
+        public void EachOnlineTimeMilestoneReachesTheAnalyticsOnce()
+        {
+            using (var game = new Game())
             {
                 Time.timeScale = 100f;
                 Host.Run(3.2f);
-                Assert.Equal(new[] { true, false, false, false, false }, Milestones());
+                Assert.True(game.Count("PSDK analytics: Player_Info type=OnLineTime_5") == 1 && !game.Logged("OnLineTime_10"));
                 Host.Run(33f);
-                Assert.Equal(new[] { true, true, true, true, true }, Milestones());
+                Assert.All(new[] { 5, 10, 20, 30, 60 }, minutes => Assert.Equal(1, game.Count("PSDK analytics: Player_Info type=OnLineTime_" + minutes)));
+                Assert.Equal(1, game.Count("PSDK analytics: 玩家活跃 type=在线60分钟"));
             }
         }
 
@@ -155,7 +175,11 @@ namespace CoinRush.Tests
                 Assert.True(Host.RunUntil(() => Game.Active("StartRunMenu"), 2f));
                 game.Tap("StartRunMenu");
                 Assert.True(game.RunUntilLogged("ShowLevelCompletedMenu", 40f));
-                RunManager.Instance.ShowRateUs(true);
+                game.Tap("NextLevelButton");
+                Assert.True(game.RunUntilLogged("Last Segment ::StartContinueRun", 10f));
+                game.Tap("PauseButton");
+                game.Tap("SettingsButton");
+                game.Tap("RateUsButton");
                 game.Tap("RateLaterButton");
 
                 Assert.True(Ordered(game.Log,
@@ -202,13 +226,6 @@ namespace CoinRush.Tests
             Host.PointerMove(new Vector2(1080f, 960f));
             Assert.True(Host.RunUntil(() => Game.Active(until), 10f));
             Host.PointerUp();
-        }
-
-        private static bool[] Milestones()
-        {
-            return new[] { "is5Min", "is10Min", "is20Min", "is30Min", "is60Min" }
-                .Select(f => (bool)typeof(CalralorSDKManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CalralorSDKManager.instance))
-                .ToArray();
         }
 
         private static bool Ordered(string log, params string[] lines)

@@ -128,6 +128,7 @@ namespace CoinRush.Start
             about.GetComponent<Button>().onClick.AddListener(about.GetComponent<OpenHylink>().OpenUrl);
             // The policy's address is set in the inspector and not in the code: a placeholder.
             AddButton(menu, "PrivacyPolicyButton", null, typeof(OnClickOpenURL)).GetComponent<OnClickOpenURL>().Address = "https://example.com/privacy";
+            AddButton(menu, "RateUsButton", () => RunManager.Instance.ShowRateUs(true));
             AddButton(menu, "SettingsCloseButton", ui.PopScreen);
             return menu;
         }
