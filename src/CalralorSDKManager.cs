@@ -109,7 +109,7 @@ public class CalralorSDKManager : MonoBehaviour
 
     public void ShowInterstitial()
     {
-        interstitial?.ShowChannelAds();
+        interstitial.ShowChannelAds();
         Debug.Log("播放插屏视频");
     }
 
@@ -472,13 +472,13 @@ public class CalralorSDKManager : MonoBehaviour
 
     public void ShowrewardVideo()
     {
-        rewardVideo?.ShowChannelAds();
+        rewardVideo.ShowChannelAds();
         Debug.Log("播放激励视频");
     }
 
     public void ShowfullVideo()
     {
-        fullVideo?.ShowChannelAds();
+        fullVideo.ShowChannelAds();
         Debug.Log("播放原生插屏视频");
     }
 }

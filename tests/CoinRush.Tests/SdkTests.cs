@@ -18,13 +18,13 @@ namespace CoinRush.Tests
     public class SdkTests
     {
         [Fact]
-        public void ChannelAdsLoadASecondAfterStartShowTheGamesCallsAndReloadAfterClosing()
+        public void ChannelAdsLoadBeforeTheGameOpensShowTheGamesCallsAndReloadAfterClosing()
         {
             using (var game = new Game())
             {
+                Assert.True(game.Logged("Channel ads: node 1 loaded"));
                 game.Tap("SkinsButton");
-                Assert.Equal(0, game.Count("Channel ads: show"));
-                Assert.True(game.RunUntilLogged("Channel ads: node 1 loaded", 1f));
+                Assert.Equal(1, game.Count("Channel ads: show node 2"));
 
                 game.Tap("Skin10");
                 game.Tap("WatchVideoButton");
@@ -34,7 +34,7 @@ namespace CoinRush.Tests
 
                 Assert.Equal(1, game.Count("Channel ads: node 3 rewarded"));
                 Assert.Equal(1, game.Count("Channel ads: show node 4"));
-                Assert.Equal(2, game.Count("Channel ads: show node 2"));
+                Assert.Equal(3, game.Count("Channel ads: show node 2"));
                 Assert.Equal(2, game.Count("Channel ads: create node 4"));
             }
         }

@@ -28,8 +28,6 @@ namespace CoinRush.Tests
         private static Game Shop(int coins = 0, int highestLevel = -1)
         {
             var game = Launch(coins, highestLevel);
-            // The channel ads load a second after start.
-            Host.Run(1f);
             game.Tap("SkinsButton");
             return game;
         }

@@ -27,7 +27,6 @@ namespace CoinRush.Start
             var skins = GameAssets.Skins();
             GameStart.Child(null, "SkinsState", typeof(SkinsState)).GetComponent<SkinsState>().skinsData = skins;
             BuildSoundManager();
-            GameStart.Child(null, "CalralorSDKManager", typeof(CalralorSDKManager));
             var psdk = GameStart.Child(null, "PSDKWrapper", typeof(PSDKWrapper)).GetComponent<PSDKWrapper>();
             GameStart.Child(null, "Joystick", typeof(Joystick));
             GameStart.Child(null, "CollisionManager", typeof(CollisionManager));
