@@ -13,19 +13,11 @@ namespace CoinRush.Tests
     {
         private static int Coins => GameCurrencyManager.Instance.CurrentAmount;
 
-        // A game a second on, when the channel ads the panels show have loaded.
-        private static Game NewGame(Action<Game> beforeStart = null)
-        {
-            var game = new Game(beforeStart);
-            Host.Run(1f);
-            return game;
-        }
-
         // A returning player (privacy agreed) with the stand-in time server running for the check.
         private static Game Returning(int signIns = 0, bool signedToday = false)
         {
             Stubs.TimeServer.Start();
-            return NewGame(g =>
+            return new Game(g =>
             {
                 PlayerPrefs.SetString("Privacy", "ture");
                 PlayerPrefs.SetInt("SignNum", signIns);
@@ -37,7 +29,7 @@ namespace CoinRush.Tests
         [Fact]
         public void TheWheelOpensSpinsToSectorThreeAndPaysItsCoins()
         {
-            using (var game = NewGame())
+            using (var game = new Game())
             {
                 game.Tap("LuckyWheelButton");
                 Assert.True(game.Logged("播放插屏视频"));
@@ -62,7 +54,7 @@ namespace CoinRush.Tests
         public void AgreeingToPrivacyRunsTheCheckThatOpensTheSevendayPanel()
         {
             Stubs.TimeServer.Start();
-            using (var game = NewGame())
+            using (var game = new Game())
             {
                 Assert.True(Host.RunUntil(() => Game.Active("AgreePrivacyButton"), 5f));
                 game.Tap("AgreePrivacyButton");
@@ -122,7 +114,7 @@ namespace CoinRush.Tests
         [Fact]
         public void AFullGoalBarClaimsTheChestAndShowsTheNextGoal()
         {
-            using (var game = NewGame(g => GamePrefs.SetCurrentLevel(1)))
+            using (var game = new Game(g => GamePrefs.SetCurrentLevel(1)))
             {
                 game.Tap("MissionButton");
                 var mission = UnityEngine.Object.FindObjectOfType<MissionManager>();
@@ -143,7 +135,7 @@ namespace CoinRush.Tests
         [Fact]
         public void AChestTapBeforeTheGoalOnlyLogs()
         {
-            using (var game = NewGame())
+            using (var game = new Game())
             {
                 game.Tap("MissionButton");
                 Assert.False(Game.Active("MissionVideoButton"));
@@ -159,7 +151,7 @@ namespace CoinRush.Tests
         [Fact]
         public void CoinsAndAFallAreReportedCachedAndShownByTheAchievementsButton()
         {
-            using (var game = NewGame())
+            using (var game = new Game())
             {
                 game.Tap("StartRunMenu");
                 Assert.True(game.RunUntilLogged("碰触到金币了", 10f));
@@ -184,7 +176,7 @@ namespace CoinRush.Tests
         [Fact]
         public void AnAchievementIsCachedOnlyOnceTheSocialServiceTakesIt()
         {
-            using (var game = NewGame())
+            using (var game = new Game())
             {
                 Host.InternetReachable = false;
                 AchievementsManager.ReportFinishedLevel(4);
@@ -202,7 +194,7 @@ namespace CoinRush.Tests
         [Fact]
         public void ACompletedLevelSendsItsScoreToTheLeaderboard()
         {
-            using (var game = NewGame())
+            using (var game = new Game())
             {
                 game.Tap("StartRunMenu");
                 Assert.True(game.RunUntilLogged("PSDK social: score 1 on leaderboard YOUR_LEADERBOARD_ID", 40f));
@@ -213,7 +205,7 @@ namespace CoinRush.Tests
         [Fact]
         public void OnlyAScoreAboveTheLastSentIsSent()
         {
-            using (var game = NewGame(g => PlayerPrefs.SetInt("LastReportedLeaderboardScore", 5)))
+            using (var game = new Game(g => PlayerPrefs.SetInt("LastReportedLeaderboardScore", 5)))
             {
                 PSDKWrapper.Instance.RequestUpdateLeaderboard(5);
                 Assert.False(game.Logged("PSDK social: score"));
