@@ -3,16 +3,11 @@ using UnityEngine;
 namespace HyperCasual.PsdkSupport
 {
     /// <summary>
-    /// The "no connection" popup: shown while there is no connection and gone once it is back.
-    /// PSDKWrapper holds its ready event while popUpActive.
+    /// The "no connection" state: popUpActive while there is no connection, cleared once it is
+    /// back. PSDKWrapper holds its ready event while popUpActive.
     /// </summary>
     public class ConnectionErrorScreen : SingletonCreate<ConnectionErrorScreen>
     {
-        /// <summary>
-        /// Optional: a screen made on demand by SingletonCreate has none.
-        /// </summary>
-        public GameObject popUp;
-
         public bool popUpActive;
 
         private void OnEnable()
@@ -28,8 +23,6 @@ namespace HyperCasual.PsdkSupport
         private void Refresh()
         {
             popUpActive = !SingletonCreate<NetworkCheck>.Instance.HasInternetConnection();
-            if (popUp != null)
-                popUp.SetActive(popUpActive);
         }
     }
 }

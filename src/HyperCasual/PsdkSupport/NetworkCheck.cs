@@ -12,8 +12,7 @@ namespace HyperCasual.PsdkSupport
 
         public void ShowNoInternetConnectionMessage()
         {
-            if (LevelInterfaceManager.Exists)
-                LevelInterfaceManager.Instance.ShowNoInternetConnectionMessage();
+            LevelInterfaceManager.Instance.ShowNoInternetConnectionMessage();
         }
     }
 }

@@ -24,17 +24,8 @@ namespace HyperCasual.PsdkSupport
             LevelInterfaceManager.CloseNoInternetHUD -= Hide;
         }
 
-        /// <summary>
-        /// With no HUD in the scene the message is only logged and counts as closed at once.
-        /// </summary>
         public static void Show()
         {
-            if (instance == null)
-            {
-                Debug.Log("NoInternetHUD::No internet connection");
-                LevelInterfaceManager.Instance.NoInternetHudHidden();
-                return;
-            }
             instance.panel.SetActive(true);
         }
 
