@@ -51,7 +51,6 @@ public static class Program
                 Host.Run(Number(words[1]));
                 break;
             case "tap":
-            case "click":
                 if (!Host.Click(string.Join(" ", words.Skip(1))))
                 {
                     Console.WriteLine("nothing to tap named " + string.Join(" ", words.Skip(1)));

@@ -29,11 +29,6 @@ namespace UnityEngine
             entries.RemoveAll(e => ReferenceEquals(e.owner, owner) && (name == null || e.name == name));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return entries.Exists(e => ReferenceEquals(e.owner, owner) && e.name == name);
-        }
-
         // Pending invokes run on disabled behaviours and inactive objects too, as in Unity.
         internal static void Run()
         {

@@ -55,10 +55,5 @@ namespace UnityEngine
         {
             Invokes.Cancel(this, methodName);
         }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.IsInvoking(this, methodName);
-        }
     }
 }

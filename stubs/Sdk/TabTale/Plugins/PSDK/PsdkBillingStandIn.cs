@@ -1,28 +1,16 @@
 // Stand-in for the PSDK (TabTale.Plugins.PSDK): billing, which takes no payment.
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace TabTale.Plugins.PSDK
 {
     /// <summary>
-    /// Every purchase fails and nothing is owned; only MarkPaid, for tests, makes an item owned.
-    /// Results arrive through the PsdkEventSystem on the next frame.
+    /// Every purchase fails and nothing is owned. Results arrive through the PsdkEventSystem on the
+    /// next frame.
     /// </summary>
     public class PsdkBillingStandIn : IPsdkBilling
     {
-        private readonly HashSet<string> paid = new HashSet<string>();
         private bool purchaseInProgress;
         private bool restoreInProgress;
-
-        /// <summary>
-        /// For tests only: marks iapId as paid and reports its purchase as a success at once.
-        /// </summary>
-        public void MarkPaid(string iapId)
-        {
-            paid.Add(iapId);
-            Debug.Log("PSDK billing: " + iapId + " marked paid by a test");
-            PsdkSingleton<PsdkEventSystem>.Instance.RaiseBillingPurchased(Result(iapId, PurchaseIAPResultCode.Success));
-        }
 
         public void InitBilling()
         {
@@ -39,7 +27,7 @@ namespace TabTale.Plugins.PSDK
             events.OnFollowingFrames(() =>
             {
                 restoreInProgress = false;
-                Debug.Log("PSDK billing: restored " + (paid.Count == 0 ? "nothing" : string.Join(", ", paid)));
+                Debug.Log("PSDK billing: restored nothing");
                 events.RaiseBillingPurchaseRestored(true);
             });
         }
@@ -64,7 +52,7 @@ namespace TabTale.Plugins.PSDK
 
         public bool IsRestoreInProgress() => restoreInProgress;
         public bool IsPurchaseInProgress() => purchaseInProgress;
-        public bool IsPurchased(string iapId) => paid.Contains(iapId);
+        public bool IsPurchased(string iapId) => false;
         public bool IsConsumable(string iapId) => false;
         public bool IsNoAdsItem(string iapId) => false;
         public string GetLocalizedPriceString(string iapId) => string.Empty;
