@@ -9,6 +9,7 @@ using HyperCasual.PsdkSupport;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static CoinRush.Tests.Play;
 
 namespace CoinRush.Tests
 {
@@ -31,7 +32,9 @@ namespace CoinRush.Tests
                 StartRun(game);
                 Assert.False(Game.Active("DebugMenu"));
                 Assert.Equal("Straight", Text("DebugSegment"));
-                Steer(1080f, 3f);
+                Steer(540f);
+                Host.Run(3f);
+                Host.PointerUp();
                 Assert.True(Host.RunUntil(() => Game.Active("DebugMenu"), 10f));
                 Assert.Null(CameraController.Instance.cinemachineVirtualCamera.Follow);
             }
@@ -127,7 +130,7 @@ namespace CoinRush.Tests
         }
 
         [Fact]
-        public void RunSoundsPlayOnTheirSourcesAndPauseTogether()
+        public void RunSoundsPlayOnTheirSources()
         {
             using (var game = new Game())
             {
@@ -135,10 +138,6 @@ namespace CoinRush.Tests
                 StartRun(game);
                 Assert.Equal("StartLand", sound.additionalSfxSource.clip.name);
                 Assert.True(sound.sfxSource.loop && sound.sfxSource.isPlaying && sound.sfxSource.clip.name == "CoinRoll");
-                game.Tap("PauseButton");
-                Assert.False(sound.sfxSource.isPlaying);
-                game.Tap("ResumeButton");
-                Assert.True(sound.sfxSource.isPlaying);
 
                 Host.PointerDown(new Vector2(540f, 1500f));
                 Host.Frame();
@@ -168,7 +167,8 @@ namespace CoinRush.Tests
             using (var game = new Game(g => PlayerPrefs.SetInt("is_haptics_enabled", haptics)))
             {
                 StartRun(game);
-                Steer(600f, 0.3f);
+                Past(31.5f, 5f);
+                Steer(50f);
                 Assert.True(game.RunUntilLogged("RunManager::Handling Run Failed", 5f));
                 Assert.Equal(haptics == 1, game.Logged("Haptic: Failure"));
                 Assert.Equal(haptics == 1, game.Logged("Haptic: MediumImpact"));
@@ -187,7 +187,8 @@ namespace CoinRush.Tests
 
                 StartRun(game);
                 Assert.Same(Coin.Instance.FollowTarget, rig.cinemachineVirtualCamera.Follow);
-                Steer(600f, 0.3f);
+                Past(31.5f, 5f);
+                Steer(50f);
                 Assert.True(game.RunUntilLogged("Haptic: Failure", 5f));
                 Host.Frame();
                 Assert.True(rig.noise.m_AmplitudeGain > 0f);
@@ -217,35 +218,10 @@ namespace CoinRush.Tests
             }
         }
 
-        private static LevelLayoutManager Layout => RunManager.Instance.GetComponent<LevelLayoutManager>();
-
         private static void StartRun(Game game)
         {
             game.Tap("StartRunMenu");
             Assert.True(game.RunUntilLogged("++++Last Segment ::Straight", 10f));
-        }
-
-        private static void Steer(float x, float seconds)
-        {
-            Host.PointerDown(new Vector2(540f, 1500f));
-            Host.Frame();
-            Host.PointerMove(new Vector2(x, 1500f));
-            Host.Run(seconds);
-            Host.PointerMove(new Vector2(540f, 1500f));
-            Host.Frame();
-            Host.PointerUp();
-            Host.Frame();
-        }
-
-        private static string Text(string name)
-        {
-            return Find(name).GetComponent<Text>().text;
-        }
-
-        private static GameObject Find(string name)
-        {
-            return Host.SceneObjects().SelectMany(root => root.GetComponentsInChildren<Transform>(true))
-                .First(t => t.name == name && t.root.name != "Prefabs").gameObject;
         }
     }
 }

@@ -17,15 +17,6 @@ namespace CoinRush.Tests
 
         private static Vector3 StartPosition => Layout.CommonSegments.CoinStartPosition;
 
-        // Off the track once past z, then the end screen.
-        private static void FallOff(float z, string screen)
-        {
-            Past(z, 20f);
-            Steer(100f);
-            Assert.True(Shows(screen, 6f));
-            Host.PointerUp();
-        }
-
         [Fact]
         public void HittingAnObstaclePushesTheCoinTowardItAndKillsIt()
         {
@@ -78,7 +69,7 @@ namespace CoinRush.Tests
             Host.Run(0.5f);
             Assert.Equal("5", Text("Counter"));
             game.Tap("ReviveButton");
-            Assert.True(Shows("StartRunMenu", 2f));
+            Assert.True(Shows("StartRunMenu", 2f) && Ordered(game.Log, "PSDK rewarded ad: closed, rewarded", "复活成功"));
             Assert.Equal(new[] { "Revive", "Straight", "SideBlocks", "SideBlocks", "Straight" }, Layout.Layout.Select(s => s.name));
             Assert.Equal(StartPosition, Player.transform.position);
             game.Tap("StartRunMenu");

@@ -5,7 +5,10 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using CoinRush.Components;
+using CoinRush.Data;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace CoinRush.Tests
@@ -107,5 +110,85 @@ namespace CoinRush.Tests
             foreach (var pair in statics)
                 pair.Key.SetValue(null, pair.Value);
         }
+    }
+
+    // Steps and looks shared by the tests.
+    internal static class Play
+    {
+        public static Coin Player => Coin.Instance;
+
+        public static RunManager Run => RunManager.Instance;
+
+        public static LevelLayoutManager Layout => Run.GetComponent<LevelLayoutManager>();
+
+        public static Game New(int level = 0, int coins = 0)
+        {
+            return new Game(g =>
+            {
+                GamePrefs.SetCurrentLevel(level);
+                GamePrefs.Currency.Set(coins);
+            });
+        }
+
+        public static bool Until(Func<bool> done, float seconds) => Host.RunUntil(done, seconds);
+
+        // Press mid-screen, drag dx pixels right and hold.
+        public static void Steer(float dx)
+        {
+            Host.PointerDown(new Vector2(540f, 960f));
+            Host.Frame();
+            Host.PointerMove(new Vector2(540f + dx, 960f));
+        }
+
+        public static Game Started(int level = 0, int coins = 0)
+        {
+            var game = New(level, coins);
+            game.Tap("StartRunMenu");
+            return game;
+        }
+
+        public static float Z => Player.transform.position.z;
+
+        public static bool Past(float z, float seconds) => Until(() => Z > z, seconds);
+
+        public static bool Shows(string screen, float seconds) => Until(() => Game.Active(screen), seconds);
+
+        public static bool Heard(string clip, float seconds = 5f)
+        {
+            var sources = SoundManager.Instance.GetComponents<AudioSource>();
+            return Until(() => sources.Any(s => s.isPlaying && s.clip.name.StartsWith(clip)), seconds);
+        }
+
+        // The named object in the scene, an active one first; prefabs are not looked at.
+        public static GameObject Find(string name)
+        {
+            var found = Host.SceneObjects().Where(r => r.name != "Prefabs").SelectMany(r => r.GetComponentsInChildren<Transform>(true))
+                .Select(t => t.gameObject).Where(g => g.name == name).ToList();
+            return found.FirstOrDefault(g => g.activeInHierarchy) ?? found.FirstOrDefault();
+        }
+
+        // Off the track once past z, until the named screen or button shows.
+        public static void FallOff(float z, string screen)
+        {
+            Past(z, 20f);
+            Steer(100f);
+            Assert.True(Shows(screen, 10f));
+            Host.PointerUp();
+        }
+
+        // The lines come in this order in the log.
+        public static bool Ordered(string log, params string[] lines)
+        {
+            int at = 0;
+            foreach (var line in lines)
+            {
+                at = log.IndexOf(line, at);
+                if (at < 0)
+                    return false;
+            }
+            return true;
+        }
+
+        public static string Text(string name) => Find(name).GetComponent<TMP_Text>()?.text ?? Find(name).GetComponent<Text>().text;
     }
 }

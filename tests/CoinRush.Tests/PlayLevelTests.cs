@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
-using CoinRush.Components;
 using CoinRush.Components.GameComponents;
 using CoinRush.Components.SegmentComponents;
 using CoinRush.Data;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -23,6 +21,7 @@ namespace CoinRush.Tests
             Host.Run(0.1f);
             Assert.True(!Game.Active("StartRunMenu") && Heard("StartLand") && Heard("CoinRoll") && Game.Active("TutorialHud"));
             Assert.Equal("等级 1", Text("LevelName"));
+            Assert.True(game.RunUntilLogged("++++Last Segment ::Straight", 10f) && Until(() => !Game.Active("TutorialHud"), 4f));
         }
 
         [Fact]
@@ -112,61 +111,5 @@ namespace CoinRush.Tests
             var gate = Find("GateRight").GetComponent<MeshRenderer>();
             Assert.True(Until(() => gate.GetComponent<FadedObstacle>() != null, 2f) && gate.material.color.a == 0.2f);
         }
-    }
-
-    // Steps and looks shared by the run tests.
-    internal static class Play
-    {
-        public static Coin Player => Coin.Instance;
-
-        public static RunManager Run => RunManager.Instance;
-
-        public static LevelLayoutManager Layout => Run.GetComponent<LevelLayoutManager>();
-
-        public static Game New(int level = 0, int coins = 0)
-        {
-            return new Game(g =>
-            {
-                GamePrefs.SetCurrentLevel(level);
-                GamePrefs.Currency.Set(coins);
-            });
-        }
-
-        public static bool Until(Func<bool> done, float seconds) => Host.RunUntil(done, seconds);
-
-        // Press mid-screen, drag dx pixels right and hold.
-        public static void Steer(float dx)
-        {
-            Host.PointerDown(new Vector2(540f, 960f));
-            Host.Frame();
-            Host.PointerMove(new Vector2(540f + dx, 960f));
-        }
-
-        public static Game Started(int level = 0, int coins = 0)
-        {
-            var game = New(level, coins);
-            game.Tap("StartRunMenu");
-            return game;
-        }
-
-        public static float Z => Player.transform.position.z;
-
-        public static bool Past(float z, float seconds) => Until(() => Z > z, seconds);
-
-        public static bool Shows(string screen, float seconds) => Until(() => Game.Active(screen), seconds);
-
-        public static bool Heard(string clip, float seconds = 5f)
-        {
-            var sources = SoundManager.Instance.GetComponents<AudioSource>();
-            return Until(() => sources.Any(s => s.isPlaying && s.clip.name.StartsWith(clip)), seconds);
-        }
-
-        public static GameObject Find(string name)
-        {
-            return Host.SceneObjects().SelectMany(r => r.GetComponentsInChildren<Transform>(true))
-                .Select(t => t.gameObject).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
-
-        public static string Text(string name) => Find(name).GetComponent<TMP_Text>()?.text ?? Find(name).GetComponent<Text>().text;
     }
 }

@@ -126,7 +126,6 @@ namespace CoinRush.Tests
             }
         }
 
-        // The privacy panel is built here until the menu panels join the scene.
         [Fact]
         public void PrivacyShowsAfterThreeSecondsOnFirstLaunchOnly()
         {
@@ -220,17 +219,6 @@ namespace CoinRush.Tests
                 Assert.False(Game.Active("NoInternetMessage"));
                 Back();
                 Assert.True(Game.Active("QuitHud"));
-            }
-        }
-
-        [Fact]
-        public void TheTutorialHintShowsAtTheFirstRunAndFades()
-        {
-            using (var game = NewGame())
-            {
-                game.Tap("StartRunMenu");
-                Assert.True(Host.RunUntil(() => Game.Active("TutorialHud"), 1f));
-                Assert.True(Host.RunUntil(() => !Game.Active("TutorialHud"), 4f));
             }
         }
 

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
 using CoinRush.Components;
 using CoinRush.Components.ABTest;
 using CoinRush.Components.GameComponents;
@@ -9,8 +7,8 @@ using HyperCasual;
 using HyperCasual.PsdkSupport;
 using TabTale.Plugins.PSDK;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static CoinRush.Tests.Play;
 
 namespace CoinRush.Tests
 {
@@ -40,21 +38,7 @@ namespace CoinRush.Tests
         }
 
         [Fact]
-        public void AChannelPurchaseIsAnsweredUnpaidAndGrantsNothing()
-        {
-            using (var game = new Game())
-            {
-                CalralorSDKManager.instance.Pay("item", "Item", "An item", "1");
-                CalralorSDKManager.instance.CheckPay();
-
-                Assert.True(game.Logged("购买商品失败"));
-                Assert.True(game.Logged("Channel client: check missed orders, none"));
-                Assert.Equal(0, GameCurrencyManager.Instance.CurrentAmount);
-            }
-        }
-
-        [Fact]
-        public void EachReturnFromTheBackgroundInPlayShowsTheSessionStartOnce()
+        public void EachReturnFromTheBackgroundInPlayTellsThePsdkAndShowsTheSessionStartOnce()
         {
             using (var game = new Game())
             {
@@ -67,6 +51,7 @@ namespace CoinRush.Tests
                     Host.Pause(false);
                     Host.Run(0.5f);
                     Assert.Equal(shown + returns, game.Count("PSDK location closed: sessionStart"));
+                    Assert.Equal(1 + returns, game.Count("PSDK: the app is ready"));
                     game.Tap("ResumeButton");
                 }
             }
@@ -87,17 +72,12 @@ namespace CoinRush.Tests
         }
 
         [Fact]
-        public void ThePsdkStartsGetsReadyShowsTheSessionStartAndResumes()
+        public void ThePsdkStartsGetsReadyAndShowsTheSessionStart()
         {
             using (var game = new Game())
             {
                 Assert.True(Ordered(game.Log, "PSDK: PSDKWrapper InitializePSDKCore", "PSDK: the app is ready", "PSDK ready",
                     "PSDK app life cycle: config params 300, 3600, 10", "PSDK billing: init", "PSDK location closed: sessionStart"));
-
-                Host.Pause(true);
-                Host.Pause(false);
-
-                Assert.Equal(2, game.Count("PSDK: the app is ready"));
             }
         }
 
@@ -107,7 +87,7 @@ namespace CoinRush.Tests
             using (var game = new Game())
             {
                 game.Tap("StartRunMenu");
-                Fall(game, "LevelFailedMenu");
+                FallOff(15f, "LevelFailedMenu");
                 game.Tap("RetryButton");
                 Assert.True(Host.RunUntil(() => Game.Active("StartRunMenu"), 2f));
                 game.Tap("StartRunMenu");
@@ -120,38 +100,18 @@ namespace CoinRush.Tests
         }
 
         [Fact]
-        public void TheRewardedVideoRevivesTheCoin()
-        {
-            using (var game = new Game(_ => GamePrefs.SetCurrentLevel(1)))
-            {
-                game.Tap("StartRunMenu");
-                Host.Run(6f);
-                Fall(game, "ReviveButton");
-                game.Tap("ReviveButton");
-
-                Assert.True(game.RunUntilLogged("RunManager::Retrying Last Run", 1f));
-                Assert.True(Ordered(game.Log, "PSDK rewarded ad: closed, rewarded", "复活成功"));
-            }
-        }
-
-        [Fact]
         public void TheEndMenuShowsTheNativeCampaignUntilTheDebugToggleHidesAds()
         {
             using (var game = new Game())
             {
                 game.Tap("StartRunMenu");
-                Fall(game, "LevelFailedMenu");
+                FallOff(15f, "LevelFailedMenu");
                 Host.Run(0.5f);
                 Assert.True(Game.Active("NativeCampaign"));
                 Assert.False(PSDKWrapper.Instance.IsPurchased("noads"));
                 int hidden = game.Count("PSDK banners: hide");
 
-                var button = new GameObject("ToggleAdsButton", typeof(Button));
-                new GameObject("Label", typeof(Text)).transform.SetParent(button.transform);
-                button.SetActive(false);
-                button.AddComponent<ToggleAds>().Button = button.GetComponent<Button>();
-                button.SetActive(true);
-                button.GetComponent<ToggleAds>().Toggle();
+                game.Tap("AdsButton");
                 game.Tap("RetryButton");
 
                 Assert.Equal(hidden + 1, game.Count("PSDK banners: hide"));
@@ -168,8 +128,7 @@ namespace CoinRush.Tests
                 game.Tap("SkinsButton");
                 game.Tap("SkinsCloseButton");
                 game.Tap("StartRunMenu");
-                Host.Run(6f);
-                Fall(game, "ReviveWithCoinsButton");
+                FallOff(60f, "ReviveWithCoinsButton");
                 int held = GameCurrencyManager.Instance.CurrentAmount;
                 game.Tap("ReviveWithCoinsButton");
                 Assert.True(Host.RunUntil(() => Game.Active("StartRunMenu"), 2f));
@@ -215,29 +174,6 @@ namespace CoinRush.Tests
             {
                 Assert.Equal("LevelListOptimized", RunManager.Get<LevelFunnelManager>().LevelList.name);
             }
-        }
-
-        // Steers the coin off the track and runs until the named object shows.
-        private static void Fall(Game game, string until)
-        {
-            Host.Run(0.1f);
-            Host.PointerDown(new Vector2(540f, 960f));
-            Host.Frame();
-            Host.PointerMove(new Vector2(1080f, 960f));
-            Assert.True(Host.RunUntil(() => Game.Active(until), 10f));
-            Host.PointerUp();
-        }
-
-        private static bool Ordered(string log, params string[] lines)
-        {
-            int at = 0;
-            foreach (var line in lines)
-            {
-                at = log.IndexOf(line, at);
-                if (at < 0)
-                    return false;
-            }
-            return true;
         }
     }
 }

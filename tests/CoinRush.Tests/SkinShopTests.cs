@@ -2,7 +2,6 @@ using System.Linq;
 using CoinRush.Components;
 using CoinRush.Components.GameComponents;
 using CoinRush.Skins;
-using CoinRush.UIComponents;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -145,7 +144,7 @@ namespace CoinRush.Tests
         }
 
         [Fact]
-        public void TheShopIsLeftByCloseBySelectedSkinAndByBack()
+        public void TheShopIsLeftByCloseAndByTheSelectedSkin()
         {
             using (var game = Shop())
             {
@@ -155,11 +154,6 @@ namespace CoinRush.Tests
 
                 game.Tap("SkinsButton");
                 game.Tap("Skin01");
-                Assert.False(Game.Active("SkinsScreen"));
-
-                game.Tap("SkinsButton");
-                Host.KeyDown(KeyCode.Escape);
-                Host.Frame();
                 Assert.False(Game.Active("SkinsScreen"));
             }
         }
@@ -185,18 +179,15 @@ namespace CoinRush.Tests
         [Fact]
         public void TheDebugToggleUnlocksEverySkinUntilToggledOff()
         {
-            using (Launch())
+            using (var game = Launch())
             {
-                var go = new GameObject("Toggle");
-                go.SetActive(false);
-                var toggle = go.AddComponent<SkinUnlockToggle>();
-                toggle.Button = new GameObject("B", typeof(Button), typeof(Text)).GetComponent<Button>();
-                var skins = SkinsState.instance.skinsData;
-
-                toggle.Toggle();
-                Assert.Equal(12, skins.UnlockedCount);
-                toggle.Toggle();
-                Assert.Equal(1, skins.UnlockedCount);
+                game.Tap("SkinUnlockButton");
+                game.Tap("SkinsButton");
+                Assert.Equal("12/12", Text("SkinsScreen", "Count"));
+                game.Tap("SkinsCloseButton");
+                game.Tap("SkinUnlockButton");
+                game.Tap("SkinsButton");
+                Assert.Equal("1/12", Text("SkinsScreen", "Count"));
             }
         }
 

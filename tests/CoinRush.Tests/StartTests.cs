@@ -7,21 +7,6 @@ namespace CoinRush.Tests
     public class StartTests
     {
         [Fact]
-        public void ATapOnTheStartMenuRollsTheCoinIntoTheFirstSegment()
-        {
-            using (var game = new Game())
-            {
-                Assert.True(Game.Active("StartRunMenu"));
-
-                game.Tap("StartRunMenu");
-
-                Assert.False(Game.Active("StartRunMenu"));
-                Assert.True(game.RunUntilLogged("++++Last Segment ::Straight", 10f));
-            }
-        }
-
-        // What the game saved is read back when it is launched again.
-        [Fact]
         public void TheLevelCoinsAndPrivacyAnswerAreKeptForTheNextLaunch()
         {
             using (var game = new Game())

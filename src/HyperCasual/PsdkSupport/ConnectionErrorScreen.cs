@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace HyperCasual.PsdkSupport
 {
     /// <summary>
