@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Game state of the GM prototype flow: EndGame marks the game over; GM resets the coin and the
+/// Game state of the GM prototype flow: EndGame logs the game over; GM resets the coin and the
 /// segments on ResetEvent.
 /// </summary>
 public class GameStateManager : MonoBehaviour
