@@ -284,7 +284,7 @@ namespace UnityEngine
                     own[i].WorldBox(out Vector3 min, out Vector3 max);
                     foreach (Collider other in colliders)
                     {
-                        if (other.isTrigger || !other.Participates || own.Contains(other) || !Solid(other))
+                        if (!Blocks(other, own))
                         {
                             continue;
                         }
@@ -306,7 +306,7 @@ namespace UnityEngine
             {
                 foreach (Collider other in colliders)
                 {
-                    if (other.isTrigger || !other.Participates || own.Contains(other) || !Solid(other))
+                    if (!Blocks(other, own))
                     {
                         continue;
                     }
@@ -341,6 +341,12 @@ namespace UnityEngine
                 rb.transform.position = rb.transform.position + new Vector3(0f, 0f, pushZ);
                 v.z = 0f;
             }
+        }
+
+        // A solid box in the way of a body whose own colliders are own.
+        private static bool Blocks(Collider other, List<Collider> own)
+        {
+            return !other.isTrigger && other.Participates && !own.Contains(other) && Solid(other);
         }
 
         // A collider of a body that does not detect collisions takes no part.
