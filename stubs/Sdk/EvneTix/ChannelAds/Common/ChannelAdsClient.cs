@@ -5,8 +5,9 @@ using UnityEngine;
 namespace EvneTix.ChannelAds.Common
 {
     /// <summary>
-    /// Loads at once when created and never fails. Showing raises opening, then rewarded for a
-    /// reward ad, then closed, all at once.
+    /// Loads at once when created, and fails to load with no internet connection. Showing a loaded
+    /// unit raises opening, then rewarded for a reward ad, then closed, all at once; an unloaded
+    /// unit shows nothing.
     /// </summary>
     public class ChannelAdsClient
     {
@@ -19,9 +20,7 @@ namespace EvneTix.ChannelAds.Common
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
-#pragma warning disable CS0067 // the stand-in never fails to load
         public event EventHandler<AdCallbackEventArgs> OnAdFailedToLoad;
-#pragma warning restore CS0067
         public event EventHandler<AdCallbackEventArgs> OnAdRewarded;
 
         public void CreateChannelAds(string nodeIndex)
@@ -33,6 +32,12 @@ namespace EvneTix.ChannelAds.Common
 
         public void LoadChannelAds()
         {
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                Debug.Log("Channel ads: node " + node + " failed to load, no connection");
+                OnAdFailedToLoad?.Invoke(this, new AdCallbackEventArgs { Message = "no connection" });
+                return;
+            }
             loaded = true;
             Debug.Log("Channel ads: node " + node + " loaded");
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -61,6 +66,11 @@ namespace EvneTix.ChannelAds.Common
 
         private void Show(string shownNode, bool reward)
         {
+            if (!loaded)
+            {
+                Debug.Log("Channel ads: node " + shownNode + " not loaded, nothing shown");
+                return;
+            }
             Debug.Log("Channel ads: show node " + shownNode + (reward ? " (reward)" : string.Empty));
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             if (reward)
