@@ -9,13 +9,21 @@ namespace CoinRush
         private bool playedEnterReg = false;
         private int detectorHits = 0;
         /// <summary>
-        /// Static events, so these handlers run for every reporter in the scene.
+        /// Static events, so these handlers run for every reporter in the scene, until this
+        /// manager is destroyed with its scene.
         /// </summary>
         private void Awake()
         {
             ColliderTriggerReporter3D.TriggerEnterEvent += ColliderTriggerReporter3D_TriggerEnterEvent;
             ColliderTriggerReporter3D.TriggerExitEvent += ColliderTriggerReporter3D_TriggerExitEvent;
             ColliderTriggerReporter3D.CollisionEnterEvent += ColliderTriggerReporter3D_CollisionEnterEvent;
+        }
+
+        private void OnDestroy()
+        {
+            ColliderTriggerReporter3D.TriggerEnterEvent -= ColliderTriggerReporter3D_TriggerEnterEvent;
+            ColliderTriggerReporter3D.TriggerExitEvent -= ColliderTriggerReporter3D_TriggerExitEvent;
+            ColliderTriggerReporter3D.CollisionEnterEvent -= ColliderTriggerReporter3D_CollisionEnterEvent;
         }
 
         private void ColliderTriggerReporter3D_CollisionEnterEvent(GameObject arg1, Collision arg2)

@@ -109,11 +109,12 @@ namespace HyperCasual
                 yield return new WaitForSecondsRealtime(0.2f);
             }
             
+            // A response that came during the request has already been handled.
             if (success && testData.State == "Pending")
             {
                 PsdkUtils.NativeLog("===AB Test Service::Waiting For Response");
             }
-            else
+            else if (!success)
             {
                 HandleNoResponse();
             }

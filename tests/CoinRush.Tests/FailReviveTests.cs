@@ -44,8 +44,11 @@ namespace CoinRush.Tests
             Host.PointerUp();
             game.Tap("RetryButton");
             Assert.True(Shows("StartRunMenu", 2f));
+            int coinEntered = 0, runEntered = 0;
+            Player.EnteringSegment += (s, a) => coinEntered++;
+            Run.EnteringSegment += (s, a) => runEntered++;
             game.Tap("StartRunMenu");
-            Assert.True(Shows("LevelCompletedMenu", 30f));
+            Assert.True(Shows("LevelCompletedMenu", 30f) && coinEntered > 0 && runEntered == coinEntered);
             Host.Run(20f);
             game.Tap("NextLevelButton");
             Assert.True(game.RunUntilLogged("missionCompleted isTutorial=False, missionID=2", 60f) && !game.Logged("missionFailed isTutorial=False, missionID=2"));

@@ -148,7 +148,7 @@ namespace CoinRush.Tests
                     "gameTransaction missionID=2, itemSpent=coin, amountSpent=100, itemAcquire=revive, amountAcquire=1, precoinAmount=" + held,
                     "missionCompleted isTutorial=False, missionID=2, missionName=2, missionStartedType=revive",
                     "PSDK analytics: stat highest_completed_level=2",
-                    "popUp missionID=2, popUpLocation=, popupResult=later, popUpName=rateUs"));
+                    "popUp missionID=3, popUpLocation=, popupResult=later, popUpName=rateUs"));
             }
         }
 

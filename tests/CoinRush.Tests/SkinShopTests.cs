@@ -63,6 +63,19 @@ namespace CoinRush.Tests
         }
 
         [Fact]
+        public void WithNoConnectionNoVideoLoadsAndTheVideoButtonAddsNoCoins()
+        {
+            using (var game = new Game(g => { Host.InternetReachable = false; PlayerPrefs.SetInt("Currency", 95); }))
+            {
+                game.Tap("SkinsButton");
+                game.Tap("Skin10");
+                game.Tap("WatchVideoButton");
+                Assert.True(game.RunUntilLogged("金币不足，看视频获得金币失败", 12f));
+                Assert.Equal(95, PlayerPrefs.GetInt("Currency"));
+            }
+        }
+
+        [Fact]
         public void AfterARewardTheCoinIconsFlyToTheBalance()
         {
             using (var game = Launch())

@@ -70,7 +70,7 @@ namespace CoinRush.Components
     void EnteringSegment(object sender, System.EventArgs args)
     {
       var targetOri = playerFollowCam.Follow;
-      playerFollowCam.GetComponent<TransformReset>().Reset();
+      playerFollowCam.GetComponent<TransformReset>().ResetToSaved();
       playerFollowCam.gameObject.SetActiveState(true);
     }
 
@@ -121,7 +121,7 @@ namespace CoinRush.Components
         var camera = target.GetComponent<CinemachineVirtualCamera>();
         camera.Follow = Coin.Instance.FollowTarget;
         camera.LookAt = Coin.Instance.FollowTarget;
-        target.GetComponentInChildren<TransformReset>(true).Reset();
+        target.GetComponentInChildren<TransformReset>(true).ResetToSaved();
       }
     }
 
@@ -133,7 +133,7 @@ namespace CoinRush.Components
         var camera = target.GetComponent<CinemachineVirtualCamera>();
         camera.Follow = null;
         camera.LookAt = null;
-        target.GetComponentInChildren<TransformReset>(true).Reset();
+        target.GetComponentInChildren<TransformReset>(true).ResetToSaved();
       }
     }
 
@@ -141,7 +141,7 @@ namespace CoinRush.Components
     {
       Debug.Log("LevelCameraManager::Resetting Cameras");
 
-      MainCamera.GetComponentInChildren<TransformReset>().Reset();
+      MainCamera.GetComponentInChildren<TransformReset>().ResetToSaved();
       ResetVirtualCameras();
     }
 
@@ -184,7 +184,7 @@ namespace CoinRush.Components
     public void StartFollowingPlayer()
     {
       tunnelCam.gameObject.SetActiveState(false);
-      MainCamera.GetComponent<TransformReset>().Reset();
+      MainCamera.GetComponent<TransformReset>().ResetToSaved();
       playerFollowCam.gameObject.SetActiveState(true);
     }
 

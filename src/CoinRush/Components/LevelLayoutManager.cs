@@ -55,12 +55,11 @@ namespace CoinRush.Components
         }
 
         /// <summary>
-        /// Reads the last entry of Layout, which after generation is the segment before the end
-        /// segment, since the end is popped off the list.
+        /// The end segment, which generation pops off Layout and keeps apart.
         /// </summary>
         public LevelEndSegment FindEndSegment()
         {
-            return Layout.GetLast().GetComponent<LevelEndSegment>();
+            return EndSegment;
         }
 
         public void Initialize()

@@ -91,7 +91,8 @@ namespace CoinRush.Components
             Debug.Log("CheckForReviveOption  1111");
             
             // Without a ready rewarded video the run fails at once, and t is set to 0 so the t > 0
-            // checks on both revive buttons refuse.
+            // checks on both revive buttons refuse; timeout keeps Update and retry from failing it
+            // again.
             if( PSDKWrapper.Instance.IsRVReady()  )
             {
                 Debug.Log("hahahahaha  22222");
@@ -111,6 +112,7 @@ namespace CoinRush.Components
 
                 t = 0f;
                 Timeout();
+                timeout = true;
             }
         }
 
@@ -218,8 +220,8 @@ namespace CoinRush.Components
         public void ClickedRetry()
         {
             // Retry is accepted only in the last 4 seconds, which is also when Update shows the
-            // button.
-            if(t < 4 && !retryClicked  && !reviveClicked)
+            // button, and not once the countdown has failed the run.
+            if(t < 4 && !timeout && !retryClicked  && !reviveClicked)
             {
                 retryClicked = true;
                 Timeout();

@@ -323,8 +323,8 @@ namespace CoinRush.Components
             ConnectJoystickOnNewRun();
 
             RunStarting.Raise(this);
-            // Subscribed on every run and never removed, so after several runs
-            // HandleEnteringSegment runs more than once per segment.
+            // Removed first, so however many runs start, HandleEnteringSegment runs once per segment.
+            Coin.Instance.EnteringSegment -= HandleEnteringSegment;
             Coin.Instance.EnteringSegment += HandleEnteringSegment;
 
             SendDeltaEvent.MissionStarted(string.Empty);
@@ -630,7 +630,7 @@ namespace CoinRush.Components
         }
 
         /// <summary>
-        /// The end tunnel handler is added on every call and never removed.
+        /// The end tunnel handler is added once to each end segment.
         /// </summary>
         public void StartNextLevel()
         {
@@ -639,6 +639,7 @@ namespace CoinRush.Components
             StartCoroutine(PerformLoad());
             LevelEndSegment target = GetComponent<LevelLayoutManager>().EndSegment;
             LevelCamaraManager.Instance.StartEnterTunnelCam(target);
+            target.EndTunnel.Entered -= HandleEndTunnel;
             target.EndTunnel.Entered += HandleEndTunnel;
         }
 

@@ -15,10 +15,10 @@ namespace CoinRush.Components
 		public CachingType Caching;
 
 		/// <summary>
-		/// Its name matches Unity's editor Reset message, so the editor may also call it when the
-		/// component is reset.
+		/// Not named Reset: the editor sends that message when the component is added, while the
+		/// saved pose is still zero.
 		/// </summary>
-		public void Reset() {
+		public void ResetToSaved() {
 			transform.position = Position;
 			transform.eulerAngles = Rotation;
 			transform.localScale = Scale;

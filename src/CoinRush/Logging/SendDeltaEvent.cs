@@ -75,8 +75,8 @@ namespace CoinRush.Logging
 		/// </summary>
 		public static void PopupClosed(string location, string result)
 		{
-			// Unlike the other events, this missionID uses the zero-based CurrentLevel.
-			int currentLevel = CoinRush.Components.RunManager.Instance.GetComponent<Components.LevelFunnelManager>().LevelList.CurrentLevel;
+			// One-based, as in the other events.
+			int currentLevel = CoinRush.Components.RunManager.Instance.GetComponent<Components.LevelFunnelManager>().LevelList.CurrentLevel + 1;
 			Dictionary<string, object> parameters = new Dictionary<string, object>();
 
 			parameters["missionID"] = currentLevel.ToString();

@@ -14,7 +14,7 @@ namespace CoinRush.Skins
 		public string format = "{0}/{1}";
 		private void OnEnable()
 		{
-			Set(3,10);
+			Set(_current,_total);
 		}
 		/// <summary>
 		/// Format takes current as {0} and total as {1}.

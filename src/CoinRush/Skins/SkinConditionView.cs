@@ -39,8 +39,7 @@ namespace CoinRush.Skins
 		public void WatchVideoFreeCoins()
 		{
 			UnityEngine.Debug.Log("金币不足，看视频获得金币");
-			CalralorSDKManager.instance.ShowrewardVideo();
-			WatchSuccess();
+			CalralorSDKManager.instance.WatchRewardVideo(WatchSuccess, WatchFail, 3);
 		}
 
 		public void WatchSuccess()

@@ -172,9 +172,9 @@ namespace CoinRush.Skins
                 skinView.RefreshView();
             }
 
-            // CurrentSkinIndex is used as an allViews index, so a skin past a removed "Hongbao"
-            // view is selected one slot off unless the data index accounts for it.
-            SelectIndex(skinsData.CurrentSkinIndex);
+            // The current skin's data index is turned into its place in allViews, whose order is
+            // normal then premium views, less a removed "Hongbao" view.
+            SelectIndex(allViews.FindIndex(view => view.Data == skinsData.list[skinsData.CurrentSkinIndex]));
 
             if (progressDisplay != null)
                 progressDisplay.Set(skinsData.UnlockedCount, skinsData.Count);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using CoinRush.Data;
 using CoinRush.Enums;
 using HyperCasual.Core.Data;
+using HyperCasual.PsdkSupport;
 using UnityEngine;
 
 namespace CoinRush.Start
@@ -146,6 +147,21 @@ namespace CoinRush.Start
         private static LevelSegmentListData Package(int weight, SegmentListData target)
         {
             return new LevelSegmentListData { Weight = weight, Target = target };
+        }
+
+        /// <summary>
+        /// The share texts and store link (a placeholder address); no revive score threshold, and
+        /// each in-app item is sold under its own id.
+        /// </summary>
+        internal static PsdkData PsdkData()
+        {
+            var data = Asset<PsdkData>("PsdkData");
+            data.shareSubject = "CoinRush";
+            data.shareBody = "Roll the coin to the end of the track!";
+            data.shareHeader = "Share CoinRush";
+            data.AppStoreUrl = "https://example.com/app";
+            data.inappItems = new List<PsdkData.InappItem>();
+            return data;
         }
 
         internal static Material NewMaterial(string name, Color color)

@@ -28,6 +28,7 @@ namespace CoinRush.Start
             GameStart.Child(null, "SkinsState", typeof(SkinsState)).GetComponent<SkinsState>().skinsData = skins;
             BuildSoundManager();
             var psdk = GameStart.Child(null, "PSDKWrapper", typeof(PSDKWrapper)).GetComponent<PSDKWrapper>();
+            psdk.psdkData = GameAssets.PsdkData();
             GameStart.Child(null, "Joystick", typeof(Joystick));
             GameStart.Child(null, "CollisionManager", typeof(CollisionManager));
 

@@ -26,6 +26,7 @@ namespace CoinRush.UIComponents
         public GameObject premiumInfo;
         public GameObject raysImage;
         TextMeshProUGUI activeLockText;
+        Color? lockBlockerColor;
 
         bool _selected;
         /// <summary>
@@ -99,10 +100,13 @@ namespace CoinRush.UIComponents
                     new Color(0.27f, 0.27f, 0.26f, 1) ;
 
             // Reset to the regular layout on every refresh so a reused view does not keep premium
-            // settings.
+            // settings, the lock icon and the blocker's own colour included.
             premiumInfo.SetActive(false);
             regularInfo.SetActive(true);
             activeLockText = lockText;
+            lockBlockerColor = lockBlockerColor ?? lockBlocker.GetComponent<Image>().color;
+            lockBlocker.GetComponent<Image>().color = lockBlockerColor.Value;
+            lockImage.gameObject.SetActive(true);
 
             if (this.Data.isPremium && !this.Data.Unlocked)
             {

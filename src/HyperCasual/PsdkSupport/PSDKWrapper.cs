@@ -162,7 +162,7 @@ namespace HyperCasual.PsdkSupport
         private bool sessionStartEventPending = false;
 
 
-        private PsdkData psdkData;
+        public PsdkData psdkData;
         private bool psdkInitialied = false;
         private bool sessionStartRequiredAfterResume = false;
 
@@ -285,9 +285,22 @@ namespace HyperCasual.PsdkSupport
 
                 psdkEvents.onResumeEvent -= OnPsdkResumed;
 
+                psdkEvents.onLocationLoadedEvent -= PsdkEvents_onLocationLoadedEvent;
+                psdkEvents.onClosedEvent -= PsdkEvents_onLocationClosed;
+                psdkEvents.onShownFailedEvent -= PsdkEvents_onLocationFailedEvent;
+                psdkEvents.pauseGameMusicEvent -= PsdkEvents_pauseGameMusicEvent;
+                psdkEvents.onRewardedAdDidClosedWithResultEvent -= PsdkEvents_onRewardedAdDidClosedWithResultEvent;
+
                 psdkEvents.onBillingPurchaseRestored -= PsdkEvents_BillingPurchaseRestored;
                 psdkEvents.onBillingPurchased -= PsdkEvents_BillingPurchaseComplete;
                 psdkEvents.onBillingPurchaseRestored -= PsdkEvents_NotifyOnBillingPurchaseRestored;
+                psdkEvents.onBillingInit -= PsdkEvents_BillingInit;
+
+                psdkEvents.onSocialAuthenticate -= PsdkEvents_OnSocialAuthenticate;
+                psdkEvents.onSocialSignOut -= PsdkEvents_OnSocialSignOut;
+
+                psdkEvents.onBannerWillDisplayEvent -= PsdkEvents_OnBannerWillDisplayEvent;
+                psdkEvents.onBannerCloseEvent -= PsdkEvents_OnBannerClose;
                 psdkEvents.onSplashAdded -= PsdkEvent_OnSplashActive;
                 psdkEvents.onSplashRemoved -= PsdkEvent_OnSplashRemoved;
                 psdkEvents.onConfigurationLoadedEvent -= PsdkEvent_OnConfigurationLoaded;
@@ -713,14 +726,13 @@ namespace HyperCasual.PsdkSupport
                 AddBreadCrumb("PSDK.LocationManager.ShowLocation: " + key);
                 long success = locationService.Show(key);
                 // A return of 0 means there was no source: the promise resolves false straight
-                // away, yet touches are still blocked below and are freed only by a later close or
-                // fail event.
+                // away and touches stay free, as no close or fail event will follow.
                 if (success == 0L)
                 {
                     NativeLog("PsdkLocationManagerProvider - no source for location:" + key);
                     ResolveShowLocationPromise(false);
                 }
-                if (BlockTouchesEvent != null)
+                else if (BlockTouchesEvent != null)
                     BlockTouchesEvent(true);
             }
 
@@ -1054,8 +1066,7 @@ namespace HyperCasual.PsdkSupport
 
         public void RequestShare()
         {
-            // Uses psdkData, which this class never assigns; shareService may also be null before
-            // psdk ready.
+            // shareService may be null before psdk ready.
             shareService.ShareWithImage(psdkData.shareSubject, psdkData.shareBody, psdkData.AppStoreUrl, psdkData.shareHeader);
         }
 

@@ -32,11 +32,10 @@ namespace CoinRush.Components.ABTest
             {
                 Instance = this;
                 DontDestroyOnLoad(gameObject);
+                // Only the first copy starts on the default list; a later copy leaves the list
+                // the test chose.
+                Instance.LevelsList = Instance.LevelsListDefault;
             }
-
-            // Runs for every copy, so a copy awakening later resets the singleton's list to
-            // default even if the test was on.
-            Instance.LevelsList = Instance.LevelsListDefault;
         }
 
         public void HandleResponse(string abTestResult)
