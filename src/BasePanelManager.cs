@@ -68,7 +68,7 @@ public class BasePanelManager : MonoBehaviour
     /// </summary>
     IEnumerator CheckNeedShowSevendayPanel()
     {
-        WWW w = new WWW(ntpUrl);
+        using WWW w = new WWW(ntpUrl);
 
         // Waits for the time request to finish before its body is read.
         yield return w;
@@ -77,9 +77,10 @@ public class BasePanelManager : MonoBehaviour
 
         // If the request fails or the JSON has no sysTime2 field, this throws and ends the
         // coroutine before any panel is shown or hidden.
+        // The server's date, not the device's, at midnight.
         SysTime sysTime = JsonUtility.FromJson<SysTime>(w.text);
         today = DateTime.Parse(sysTime.sysTime2);
-        today = DateTime.Today;
+        today = today.Date;
         Debug.Log("系统时间today:" + today);
 
         // Set in the Inspector. While true, sign-in count and date are wiped each time this check

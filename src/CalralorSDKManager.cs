@@ -131,9 +131,9 @@ public class CalralorSDKManager : MonoBehaviour
     }
     public bool IsLoadReviveRewardVideo()
     {
-        // Loading is requested only when an ad is already loaded; the return value reflects state
-        // right after that call.
-        if (rewardVideo.IsLoaded())
+        // Loading is requested only when no ad is loaded; the return value reflects state right
+        // after that call.
+        if (!rewardVideo.IsLoaded())
         {
             rewardVideo.LoadChannelAds();
         }

@@ -338,8 +338,8 @@ public class Coin : MonoBehaviour
             Body.constraints = RigidbodyConstraints.None;
 
             alive = false;
-            // Direction runs from the coin toward the obstacle; the force pushes along it.
-            Vector3 reverseDir = (entity.transform.position - transform.position).normalized;
+            // Direction runs from the obstacle toward the coin, so the force knocks the coin back.
+            Vector3 reverseDir = (transform.position - entity.transform.position).normalized;
             Body.AddForce(reverseDir * DeathVel);
 
             // Died is raised after TimeUntilDeath seconds, giving the knock-back time to play.

@@ -154,8 +154,9 @@ public class CoinTail : MonoBehaviour
 
     public void StopFollowing()
     {
-        // Clearing forces a new fill phase on the next follow.
+        // Clearing forces a new fill phase on the next follow, which reads from the first slot.
         storedStates.Clear();
+        statesAssignPoint = 0;
         isFollowing = false;
     }
 

@@ -21,6 +21,7 @@ public class CoinsMove : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
+        canMove = false;
         StartCoroutine(MoveTo());
     }
 

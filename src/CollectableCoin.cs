@@ -18,6 +18,7 @@ public class CollectableCoin : MonoBehaviour
     public void Initialize(Vector3 position, Material material, SpawnPoint spawnPoint)
     {
         collectableCoinMesh = collectableCoinBody.GetComponent<MeshRenderer>();
+        collectableCoinMesh.material = material;
         collectableCoinCollider = GetComponent<BoxCollider>();
         collectableCoinCollider.size = new Vector3(DataHolder.Data.collectiblesCollisionRadius,
             DataHolder.Data.collectiblesCollisionRadius, DataHolder.Data.collectiblesCollisionRadius);

@@ -90,8 +90,7 @@ public class LuckyWheelManager : MonoBehaviour
     public void TurnWheel()
     {
         Debug.Log("转盘点击");
-        CalralorSDKManager.instance.ShowrewardVideo();
-        WatchVideoSuccess();
+        CalralorSDKManager.instance.WatchRewardVideo(WatchVideoSuccess, null, 3);
     }
 
     void GiveRewardByAngle() //转盘结束，发奖

@@ -5,8 +5,9 @@ using UnityEngine.UI;
 using TMPro;
 
 /// <summary>
-/// Level-goal chests: the saved LevelNum indexes both levelLists and reward_counts, so it must stay
-/// below their lengths.
+/// Level-goal chests: the saved LevelNum indexes both levelLists and reward_counts; once the last
+/// chest is claimed it equals their length, and the panel goes on showing the last goal with no
+/// chest to claim.
 /// </summary>
 public class MissionManager : MonoBehaviour
 {
@@ -52,7 +53,7 @@ public class MissionManager : MonoBehaviour
          currentLevel =  CoinRush.Components.RunManager.Instance.GetComponent<CoinRush.Components.LevelFunnelManager>().LevelList.CurrentLevel;
         Debug.Log("任务  当前通关层数:" + currentLevel);
         // GetInt returns 0 when the key is missing, so a new player starts at the first chest.
-        levelNum = PlayerPrefs.GetInt(LevelNumPrefs);
+        levelNum = Mathf.Min(PlayerPrefs.GetInt(LevelNumPrefs), levelLists.Length - 1);
         des_TextMeshProUGUI.text = "完成<color=\"yellow\"><size=60> 关卡 " + levelLists[levelNum] + " </size></color>  即可开启";
         level_finish_TextMeshProUGUI.text = "当前完成关卡: " + currentLevel;
         reward_text.text = "x" + reward_counts[levelNum];
@@ -60,8 +61,8 @@ public class MissionManager : MonoBehaviour
         // Float division, e.g. 3 of 10 levels gives 0.3; the slider clamps values above its max.
         level_Process_Slider.value = (float)currentLevel / (float)levelLists[levelNum];
         currentCoinsTxt.text = CoinRush.Components.GameComponents.GameCurrencyManager.Instance.CurrentAmount.ToString();
-        // The ad button appears only when the bar is exactly full.
-        if (level_Process_Slider.value != 1)
+        // The ad button appears only when the bar is exactly full and a chest is left.
+        if (level_Process_Slider.value != 1 || PlayerPrefs.GetInt(LevelNumPrefs) == levelLists.Length)
         {
             watchVideoBtn.gameObject.SetActive(false);
             continueText.gameObject.SetActive(true);
@@ -76,11 +77,10 @@ public class MissionManager : MonoBehaviour
 
     public void WatchVideoToSignDay()
     {
-        if(level_Process_Slider.value == 1)
+        if(level_Process_Slider.value == 1 && PlayerPrefs.GetInt(LevelNumPrefs) < levelLists.Length)
         {
             Debug.Log("任务点击");
-            CalralorSDKManager.instance.ShowrewardVideo();
-            WatchVideoSuccess();
+            CalralorSDKManager.instance.WatchRewardVideo(WatchVideoSuccess, null, 3);
          }else
          {
              Debug.Log("未到达开宝箱条件");

@@ -93,7 +93,7 @@ public class RedMoneyManager : MonoBehaviour
 		}
 	}
 
-	void OnDisEnable()
+	void OnDestroy()
 	{
 		coin.HongbaoCollected -= HandleHongbaoCollected;
 	}

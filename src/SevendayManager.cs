@@ -179,10 +179,8 @@ public class SevendayManager : MonoBehaviour
     public void WatchVideoToSignDay()
     {       
         Debug.Log("点击签到");
-        // The reward is granted right after the video is requested, without waiting for any result
-        // from the ad call.
-        CalralorSDKManager.instance.ShowrewardVideo();
-        WatchVideoSuccess();
+        // The reward is granted once the video reports it was watched.
+        CalralorSDKManager.instance.WatchRewardVideo(WatchVideoSuccess, null, 3);
         PlayerPrefs.SetString("ShowFriendGameList", "true");
     }
     public void WatchVideoSuccess()

@@ -110,7 +110,8 @@ public class SpawnArea : MonoBehaviour
         int tempTotalSpawn = 0;
 
         // The request is capped at the number of saved cells. For example, 15 coins with 10 cells
-        // gives 10. Each placed coin removes its cell from the list.
+        // gives 10. Each placed coin removes its cell from the list, and so does each cell found
+        // under an enemy.
         if (coinsToSpawn > spawnList.Count - 1)
         {
             coinsToSpawn = spawnList.Count;
@@ -122,7 +123,7 @@ public class SpawnArea : MonoBehaviour
         {
             tempTotalSpawn = coinsToSpawn;
         }
-        while (coinsToSpawn > 0)
+        while (coinsToSpawn > 0 && spawnList.Count > 0)
         {
             int randomIndex = UnityEngine.Random.Range(0, spawnList.Count);
             // gridPosition.y is the column and maps to X, while gridPosition.x is the row and maps
@@ -173,6 +174,10 @@ public class SpawnArea : MonoBehaviour
                     coinsToSpawn--;
 
                 }
+            }
+            else
+            {
+                spawnList.RemoveAt(randomIndex);
             }
         }
     }
@@ -305,7 +310,7 @@ public class SpawnArea : MonoBehaviour
             for (int x = 0; x < totalColumns; x++)
             {
                 Vector3 tempPos = new Vector3(x * distanceX + spawnStartPos.x,
-                                spawnStartPos.y += 3, //3f is to give it a height to raycast from
+                                spawnStartPos.y + 3, //3f is to give it a height to raycast from
                                 y * distanceZ + spawnStartPos.z);
                 //cast it down to see if we are colliding with the floor
                 RaycastHit floorHit = CheckForFloor(tempPos);

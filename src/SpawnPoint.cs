@@ -21,6 +21,7 @@ public class SpawnPoint : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        collectableCoinBounds = refImage.GetComponent<SpriteRenderer>().bounds.extents;
         refImage.SetActive(false);
         collectableCoin = Utils.SpawnObject(collectableCoinPrefab, transform, false).GetComponent<CollectableCoin>();
         collectableCoin.Initialize(transform.position, Coin.Instance.MaterialAndMeshHolder.GetComponent<MeshRenderer>().material, this);
@@ -50,11 +51,12 @@ public class SpawnPoint : MonoBehaviour
     }
 
     /// <summary>
-    /// Uses the reference sprite's half-size, which is valid even while it is hidden.
+    /// Uses the reference sprite's half-size, kept from before Start hid it, as a hidden renderer
+    /// has empty bounds.
     /// </summary>
     public Vector3 GetCollectableCoinBounds()
     {
-        return refImage.GetComponent<SpriteRenderer>().bounds.extents;
+        return refImage.activeSelf ? refImage.GetComponent<SpriteRenderer>().bounds.extents : collectableCoinBounds;
     }
 
     public Vector2 GetGridPos()

@@ -18,12 +18,12 @@ namespace CoinRush.Tests
         private static Vector3 StartPosition => Layout.CommonSegments.CoinStartPosition;
 
         [Fact]
-        public void HittingAnObstaclePushesTheCoinTowardItAndKillsIt()
+        public void HittingAnObstacleKnocksTheCoinBackAndKillsIt()
         {
             using var game = Started();
             Past(31.5f, 5f);
             Steer(50f);
-            Assert.True(Until(() => !Player.alive, 3f) && Player.Body.velocity.x > 20f);
+            Assert.True(Until(() => !Player.alive, 3f) && Player.Body.velocity.x < -20f);
             Assert.True(Heard("HitObstacle", 0f) && !SoundManager.Instance.sfxSource.isPlaying && game.Logged("Haptic: Failure"));
             Host.Frame();
             Assert.True(CameraController.Instance.noise.m_AmplitudeGain > 0f && game.RunUntilLogged("Handling Run Failed", 1f));

@@ -37,7 +37,7 @@ namespace CoinRush.Tests
                 UnityEngine.Object.FindObjectOfType<LuckyWheelManager>().RateControls = new[] { 0, 0, 0, 100, 100 };
 
                 game.Tap("Turn_Wheel_Btn");
-                Assert.True(game.Logged("播放激励视频"));
+                Assert.True(game.Logged("Channel ads: node 3 rewarded"));
                 Host.Run(5f);
 
                 var wheel = UnityEngine.Object.FindObjectOfType<LuckyWheelManager>();
@@ -95,7 +95,7 @@ namespace CoinRush.Tests
                 Assert.True(Host.RunUntil(() => Game.Active("SignIn_Btn"), 5f));
                 game.Tap("SignIn_Btn");
 
-                Assert.True(game.Logged("播放激励视频"));
+                Assert.True(game.Logged("Channel ads: node 3 rewarded"));
                 Assert.Equal(30, Coins);
                 Assert.Equal(3, PlayerPrefs.GetInt("SignNum"));
                 Assert.Equal(DateTime.Today, DateTime.Parse(PlayerPrefs.GetString("SignDatas")));
@@ -129,6 +129,24 @@ namespace CoinRush.Tests
                 Assert.False(Game.Active("MissionVideoButton"));
                 game.Tap("MissionCloseButton");
                 Assert.False(Game.Active("MissionPanel"));
+            }
+        }
+
+        [Fact]
+        public void AfterTheLastChestThePanelShowsTheLastGoalWithNoChestToClaim()
+        {
+            using (var game = new Game(g => { GamePrefs.SetCurrentLevel(50); PlayerPrefs.SetInt(MissionManager.LevelNumPrefs, 6); }))
+            {
+                game.Tap("MissionButton");
+                game.Tap("MissionVideoButton");
+                Assert.Equal(500, Coins);
+                Assert.False(Game.Active("MissionVideoButton"));
+
+                game.Tap("MissionCloseButton");
+                game.Tap("MissionButton");
+                game.Tap("GiftBox");
+                Assert.Contains("关卡 50 ", UnityEngine.Object.FindObjectOfType<MissionManager>().des_TextMeshProUGUI.text);
+                Assert.Equal(500, Coins);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using CoinRush.Components.GameComponents;
 using CoinRush.Components.SegmentComponents;
 using CoinRush.Data;
@@ -61,6 +62,23 @@ namespace CoinRush.Tests
             Assert.True(Until(() => GameCurrencyManager.Instance.CurrentAmount > 0, 10f));
             Host.Run(0.12f);
             Assert.True(coins.Count(c => c == null) == 1 && GamePrefs.Currency.Get() == 1 && Text("Coins") == "1");
+        }
+
+        [Fact]
+        public void NoCoinIsPlacedUnderAnObstacleEvenWhenItCoversEveryCell()
+        {
+            using var game = New();
+            var area = Layout.Layout.Select(s => s.GetComponentInChildren<SpawnArea>(true)).First(a => a != null);
+            var block = new GameObject("Block", typeof(BoxCollider)) { tag = "Enemy" };
+            block.transform.position = area.transform.position + Vector3.up;
+            block.transform.localScale = new Vector3(10f, 1f, 20f);
+            int points = Object.FindObjectsOfType<SpawnPoint>().Length;
+            // On a thread of its own, so that a spawn that never ends fails this test, not the run: the
+            // stray thread stops on the next game's empty scene.
+            var spawning = new Thread(() => { try { area.SpawnPoints(3); } catch (NullReferenceException) { } }) { IsBackground = true };
+            spawning.Start();
+            Assert.True(spawning.Join(TimeSpan.FromSeconds(5)));
+            Assert.Equal(points, Object.FindObjectsOfType<SpawnPoint>().Length);
         }
 
         [Fact]

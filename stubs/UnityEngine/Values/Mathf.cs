@@ -13,6 +13,8 @@ namespace UnityEngine
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
+        public static int Min(int a, int b) => Math.Min(a, b);
+
         public static float Floor(float f) => (float)Math.Floor(f);
 
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
