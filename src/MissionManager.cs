@@ -33,6 +33,8 @@ public class MissionManager : MonoBehaviour
     public TextMeshProUGUI currentCoinsTxt;
     public RewardAnimationManager mRewardAnimationManager;
 
+    private bool AllChestsClaimed => PlayerPrefs.GetInt(LevelNumPrefs) >= levelLists.Length;
+
     void Start()
     {
         watchVideoBtn.onClick.AddListener(WatchVideoToSignDay);
@@ -62,7 +64,7 @@ public class MissionManager : MonoBehaviour
         level_Process_Slider.value = (float)currentLevel / (float)levelLists[levelNum];
         currentCoinsTxt.text = CoinRush.Components.GameComponents.GameCurrencyManager.Instance.CurrentAmount.ToString();
         // The ad button appears only when the bar is exactly full and a chest is left.
-        if (level_Process_Slider.value != 1 || PlayerPrefs.GetInt(LevelNumPrefs) == levelLists.Length)
+        if (level_Process_Slider.value != 1 || AllChestsClaimed)
         {
             watchVideoBtn.gameObject.SetActive(false);
             continueText.gameObject.SetActive(true);
@@ -77,7 +79,7 @@ public class MissionManager : MonoBehaviour
 
     public void WatchVideoToSignDay()
     {
-        if(level_Process_Slider.value == 1 && PlayerPrefs.GetInt(LevelNumPrefs) < levelLists.Length)
+        if(level_Process_Slider.value == 1 && !AllChestsClaimed)
         {
             Debug.Log("任务点击");
             CalralorSDKManager.instance.WatchRewardVideo(WatchVideoSuccess, null, 3);
