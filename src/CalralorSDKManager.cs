@@ -394,8 +394,8 @@ public class CalralorSDKManager : MonoBehaviour
     private IEnumerator DelayShowDoubleInterstitial()
     {
         yield return new WaitForSeconds(0.1f);
-        this.PostEvent("插播广告", "请求");
-        this.TrackEvent("Banner", "request");
+        this.PostEvent("插屏广告", "请求");
+        this.TrackEvent("Interstital", "request");
         interstitial.ShowChannelAds();
     }
     private void Update()
