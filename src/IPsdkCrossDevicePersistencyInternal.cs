@@ -6,7 +6,6 @@ using GooglePlayGames.Native.PInvoke;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
-// Class/Interface(s)
 public interface IPsdkCrossDevicePersistencyInternal
 {
     /// <summary>

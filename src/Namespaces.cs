@@ -1,4 +1,4 @@
-// Namespaces that first-commit files import with a using line but take no type from. Declaring
+// Namespaces that the game's files import with a using line but take no type from. Declaring
 // them is all those using lines need.
 
 namespace CoinRush.Adapters { }

@@ -2,6 +2,5 @@ namespace GooglePlayGames
 {
     using System;
 
-    // Class/Interface(s)
     internal delegate void ReportProgress(string id, double progress, Action<bool> callback);
 }

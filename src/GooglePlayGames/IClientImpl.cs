@@ -4,7 +4,6 @@ namespace GooglePlayGames
     using GooglePlayGames.BasicApi;
     using GooglePlayGames.Native.PInvoke;
 
-    // Class/Interface(s)
     internal interface IClientImpl
     {
         /// <summary>

@@ -10,7 +10,7 @@ using static CoinRush.Tests.Play;
 
 namespace CoinRush.Tests
 {
-    // Issue 7: a run failed, revived, retried, skipped or paused.
+    // A run failed, revived, retried, skipped or paused.
     public class FailReviveTests
     {
         private static GameCurrencyManager Bank => GameCurrencyManager.Instance;

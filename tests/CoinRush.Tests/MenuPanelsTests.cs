@@ -7,7 +7,7 @@ using Xunit;
 
 namespace CoinRush.Tests
 {
-    // Issue 9: the main-menu panels (lucky wheel, seven-day sign-in, level-goal chest), achievements
+    // The main-menu panels (lucky wheel, seven-day sign-in, level-goal chest), achievements
     // and the leaderboard.
     public class MenuPanelsTests
     {

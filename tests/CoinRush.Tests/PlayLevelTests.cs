@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 
 namespace CoinRush.Tests
 {
-    // Issue 6: a level played from the tap on the start menu to the next level.
+    // A level played from the tap on the start menu to the next level.
     public class PlayLevelTests
     {
         [Fact]

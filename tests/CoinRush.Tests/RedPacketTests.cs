@@ -6,7 +6,7 @@ using static CoinRush.Tests.Play;
 
 namespace CoinRush.Tests
 {
-    // Issue 10: red packets (daily, in a run, failed menu, shop) and the cash-out panel.
+    // Red packets (daily, in a run, failed menu, shop) and the cash-out panel.
     public class RedPacketTests
     {
         private static float Balance => PlayerPrefs.GetFloat("UserMoney");

@@ -12,7 +12,7 @@ using static CoinRush.Tests.Play;
 
 namespace CoinRush.Tests
 {
-    // Ads, payments, analytics and A/B tests through the SDK stand-ins (issue 12).
+    // Ads, payments, analytics and A/B tests through the SDK stand-ins.
     public class SdkTests
     {
         [Fact]

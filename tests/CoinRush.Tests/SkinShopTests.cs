@@ -9,7 +9,7 @@ using Xunit;
 
 namespace CoinRush.Tests
 {
-    // Issue 8: the coin balance and the skin shop, opened from the start menu.
+    // The coin balance and the skin shop, opened from the start menu.
     public class SkinShopTests
     {
         private static readonly Color Gold = new Color(1f, 0.85f, 0.06f, 1f);

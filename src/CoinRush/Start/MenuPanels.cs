@@ -16,7 +16,7 @@ namespace CoinRush.Start
             var canvas = ScreenTemplates.Ui(null, "MenuCanvas", typeof(BasePanelManager), typeof(RedMoneyManager), typeof(RMBMoneyManager));
             var panels = canvas.GetComponent<BasePanelManager>();
             panels.ntpUrl = Stubs.TimeServer.Url;
-            // The cash-out panel's content is its own job; its balance label is all its OnEnable needs.
+            // RedPackets fills the cash-out panel; its balance label is all its OnEnable needs.
             var tixian = ScreenTemplates.Ui(canvas.transform, "TixianPanel");
             tixian.SetActive(false);
             canvas.GetComponent<RMBMoneyManager>().money_Text = ScreenTemplates.Label<TextMeshProUGUI>(tixian, "TixianMoney", string.Empty);

@@ -1,6 +1,5 @@
 namespace GooglePlayGames.BasicApi
 {
-    // Class/Interface(s)
     public enum LeaderboardCollection
     {
         /// <summary>

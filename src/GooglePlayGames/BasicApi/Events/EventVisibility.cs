@@ -1,6 +1,5 @@
 namespace GooglePlayGames.BasicApi.Events
 {
-    // Class/Interface(s)
     public enum EventVisibility
     {
         /// <summary>
