@@ -26,9 +26,9 @@ namespace CoinRush
             ColliderTriggerReporter3D.CollisionEnterEvent -= ColliderTriggerReporter3D_CollisionEnterEvent;
         }
 
-        private void ColliderTriggerReporter3D_CollisionEnterEvent(GameObject arg1, Collision arg2)
+        private void ColliderTriggerReporter3D_CollisionEnterEvent(GameObject reporter, Collision collision)
         {
-            if (arg1.CompareTag("Enemy"))
+            if (reporter.CompareTag("Enemy"))
             {
                 // God mode returns from the whole handler, so the floor and ramp checks below are
                 // skipped too.
@@ -38,13 +38,13 @@ namespace CoinRush
                 }
                 // Enemy against player damages the player coin; enemy against enemy falls through
                 // to the enemy reactions below; any other contact is ignored.
-                if (arg2.gameObject.CompareTag("Player"))
+                if (collision.gameObject.CompareTag("Player"))
                 {
                     
-                    Coin.Instance.HitObstacle(arg1.gameObject);
-                    CoinRush.Logging.SendDeltaEvent.LogObstacleInfo(arg1.gameObject.name);
+                    Coin.Instance.HitObstacle(reporter.gameObject);
+                    CoinRush.Logging.SendDeltaEvent.LogObstacleInfo(reporter.gameObject.name);
                 }
-                else if (arg2.gameObject.CompareTag("Enemy"))
+                else if (collision.gameObject.CompareTag("Enemy"))
                 {
                 }
                 else
@@ -53,54 +53,54 @@ namespace CoinRush
                 }
 
                 // The enemy coin is looked up on parents, the follower only on this object.
-                var enemy_coin = arg1.gameObject.GetComponentInParent<EnemyCoin>();
+                var enemy_coin = reporter.gameObject.GetComponentInParent<EnemyCoin>();
                 if (enemy_coin != null)
                 {
-                    enemy_coin.HitObstacle(arg2.gameObject);
+                    enemy_coin.HitObstacle(collision.gameObject);
                 }
 
-                var follower = arg1.gameObject.GetComponent<Follower>();
+                var follower = reporter.gameObject.GetComponent<Follower>();
                 if (follower != null)
                 {
-                    follower.HitObstacle(arg2.gameObject);
+                    follower.HitObstacle(collision.gameObject);
                 }
             }
 
             // Contact seen from the player's side, against an enemy.
-            if (arg1.CompareTag("Player"))
+            if (reporter.CompareTag("Player"))
             {
                 if (CoinRush.Components.RunManager.Instance.godModeActive)
                 {
                     return;
                 }
-                if (arg2.gameObject.CompareTag("Enemy"))
+                if (collision.gameObject.CompareTag("Enemy"))
                 {
-                    Coin.Instance.HitObstacle(arg2.gameObject);
-                    CoinRush.Logging.SendDeltaEvent.LogObstacleInfo(arg2.gameObject.name);
+                    Coin.Instance.HitObstacle(collision.gameObject);
+                    CoinRush.Logging.SendDeltaEvent.LogObstacleInfo(collision.gameObject.name);
                 }
             }
 
             // A floor touching a detector makes the coin fall; the trigger handler does the same.
-            if (arg1.CompareTag("Floor") && arg2.gameObject.CompareTag("Detector"))
+            if (reporter.CompareTag("Floor") && collision.gameObject.CompareTag("Detector"))
             {
                 Coin.Instance.Fall2();
             }
 
             // Landing check runs on any player contact with a ramp and passes its Accelerator.
-            if (arg1.CompareTag("Player") && arg2.gameObject.CompareTag("Ramp"))
+            if (reporter.CompareTag("Player") && collision.gameObject.CompareTag("Ramp"))
             {
-                Coin.Instance.CheckIfCoinHasLanded(arg2.gameObject.GetComponent<Accelerator>());
+                Coin.Instance.CheckIfCoinHasLanded(collision.gameObject.GetComponent<Accelerator>());
             }
         }
 
-        private void ColliderTriggerReporter3D_TriggerEnterEvent(GameObject arg1, Collider arg2)
+        private void ColliderTriggerReporter3D_TriggerEnterEvent(GameObject reporter, Collider other)
         {
-            if (arg1.CompareTag("Player") && (arg2.gameObject.CompareTag("Accelerator")))
+            if (reporter.CompareTag("Player") && (other.gameObject.CompareTag("Accelerator")))
             {
-                Coin.Instance.SetAccelerator(arg2.gameObject.GetComponent<Accelerator>());
+                Coin.Instance.SetAccelerator(other.gameObject.GetComponent<Accelerator>());
             }
 
-            if (arg1.CompareTag("Floor") && arg2.gameObject.CompareTag("Detector"))
+            if (reporter.CompareTag("Floor") && other.gameObject.CompareTag("Detector"))
             {
                 detectorHits++;
                 Coin.Instance.Fall2();
@@ -108,25 +108,25 @@ namespace CoinRush
             }
         }
 
-        private void ColliderTriggerReporter3D_TriggerExitEvent(GameObject arg1, Collider arg2)
+        private void ColliderTriggerReporter3D_TriggerExitEvent(GameObject reporter, Collider other)
         {
-            if (arg1.CompareTag("Player") && arg2.gameObject.CompareTag("Accelerator"))
+            if (reporter.CompareTag("Player") && other.gameObject.CompareTag("Accelerator"))
             {
                 // Leaving an accelerator trigger clears it, so boosts apply only while inside.
                 Coin.Instance.SetAccelerator(null);
             }
             // The jump fires on leaving the ramp trigger, not on entering it.
-            if (arg1.CompareTag("Player") && arg2.gameObject.CompareTag("RampAccelerator"))
+            if (reporter.CompareTag("Player") && other.gameObject.CompareTag("RampAccelerator"))
             {
                 Coin.Instance.Jump();
             }
             // Camera follow starts and stops when the player leaves the marker triggers.
-            if (arg1.CompareTag("Player") && arg2.gameObject.CompareTag("StartPlayerCam"))
+            if (reporter.CompareTag("Player") && other.gameObject.CompareTag("StartPlayerCam"))
             {
                 CoinRush.Components.LevelCamaraManager.Instance.StartFollowingPlayer();
             }
 
-            if (arg1.CompareTag("Player") && arg2.gameObject.CompareTag("StopPlayerCam"))
+            if (reporter.CompareTag("Player") && other.gameObject.CompareTag("StopPlayerCam"))
             {
                 CoinRush.Components.LevelCamaraManager.Instance.StopFollowingPlayer();
             }

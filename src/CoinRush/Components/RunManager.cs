@@ -224,7 +224,7 @@ namespace CoinRush.Components
         IEnumerator InitializeRetryCoroutine()
         {
             _ad_state = AdState.Loading;
-            Singleton<PSDKWrapper>.Instance.ShowInterstitialRetry().Then(A_1 =>
+            Singleton<PSDKWrapper>.Instance.ShowInterstitialRetry().Then(showing =>
             {
                 _ad_state = AdState.Shown;
             });
@@ -540,7 +540,7 @@ namespace CoinRush.Components
 
         public void SendRunFailed()
         {
-            Singleton<PSDKWrapper>.Instance.ShowInterstitialFail().Then(A_1 =>
+            Singleton<PSDKWrapper>.Instance.ShowInterstitialFail().Then(showing =>
             {
                 levelInterfaceManager.HandleRunFailed();
                 segmentIndex = 0;
@@ -576,7 +576,7 @@ namespace CoinRush.Components
             Coin.Instance.ToggleTrailRenderer(false);
 
             _ad_state = AdState.Loading;
-            Singleton<PSDKWrapper>.Instance.ShowInterstitialPostLevel().Then(A_1 =>
+            Singleton<PSDKWrapper>.Instance.ShowInterstitialPostLevel().Then(showing =>
             {
                 _ad_state = AdState.Shown;
             });

@@ -42,12 +42,12 @@ namespace EvneTix.Channel
         /// <summary>
         /// 输出插件log
         /// </summary>
-        /// <param name="_str"></param>
-        public static void Log(string _str)
+        /// <param name="message"></param>
+        public static void Log(string message)
         {
             // Every plugin message carries this fixed prefix so it can be filtered in the device
             // log.
-            Debug.Log("Unity_YKSDKs—Channer:" + _str);
+            Debug.Log("Unity_YKSDKs—Channer:" + message);
         }
     }
 }
