@@ -124,7 +124,7 @@ public static class AchievementsManager
         // is above 1.
         if (progress <= 1)
         {
-            progress += ((float)1) / moMoneyThreshold;
+            progress += 1f / moMoneyThreshold;
             unlock(AchievementType.MO_MONEY_MO_PROBLEMS, progress);
         }
     }
@@ -135,7 +135,7 @@ public static class AchievementsManager
         float progress = PlayerPrefs.GetFloat(resultKey);
 
         // One unlock adds a share of total skins minus one, so 11 skins give 0.1 per unlock.
-        progress += ((float)1) / (SkinsState.instance.GetTotalNumOfSkins() - 1);
+        progress += 1f / (SkinsState.instance.GetTotalNumOfSkins() - 1);
         unlock(AchievementType.COIN_MASTER, progress);
 
         if (isPremium)
@@ -143,7 +143,7 @@ public static class AchievementsManager
             resultKey = achievementResultKeys[GetAchievementIndex(AchievementType.COIN_COLLECTOR)];
             progress = PlayerPrefs.GetFloat(resultKey);
 
-            progress += ((float)1) / SkinsState.instance.GetNumOfPremiumSkins();
+            progress += 1f / SkinsState.instance.GetNumOfPremiumSkins();
             unlock(AchievementType.COIN_COLLECTOR, progress);
         }
     }
@@ -154,7 +154,7 @@ public static class AchievementsManager
         float progress = PlayerPrefs.GetFloat(resultKey);
 
         // Every death adds 1/100 here. Falls also add 1/20 toward COIN_TOSS.
-        progress += ((float)1) / flipCoinThreshold;
+        progress += 1f / flipCoinThreshold;
         unlock(AchievementType.FLIP_THE_COIN, progress);
 
         if (isFall)
@@ -162,7 +162,7 @@ public static class AchievementsManager
             resultKey = achievementResultKeys[GetAchievementIndex(AchievementType.COIN_TOSS)];
             progress = PlayerPrefs.GetFloat(resultKey);
 
-            progress += ((float)1) / coinTossThreshold;
+            progress += 1f / coinTossThreshold;
             unlock(AchievementType.COIN_TOSS, progress);
         }
     }

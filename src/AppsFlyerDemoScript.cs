@@ -9,9 +9,7 @@ public class AppsFlyerDemoScript : MonoBehaviour {
         // The sample purchase report is sent only if PSDK setup succeeds.
         if (PSDKMgr.Instance.Setup(null, null))
         {
-            IPsdkAppsFlyer apps = PSDKMgr.Instance.GetAppsFlyerService();
-
-            apps.ReportPurchase("555", "USD");
+            PSDKMgr.Instance.GetAppsFlyerService().ReportPurchase("555", "USD");
         }
 
     }

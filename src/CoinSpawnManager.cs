@@ -40,7 +40,6 @@ public class CoinSpawnManager : MonoBehaviour
         for (int i = 0; i < spawnPoints.Count; i++)
         for (var j = 0; j < spawnPoints[i].Count; j++)
         {
-            var tempData = new SpawnPointData(spawnPoints[i][j].GetSpawnPointData());
             allSpawnPoints.Add(spawnPoints[i][j].GetSpawnPointData());
 
             var spawnPointIndex = spawnPoints[i][j].GetGridPos().y + spawnPoints[i][j].GetGridPos().x * columns;

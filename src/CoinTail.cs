@@ -40,8 +40,7 @@ public class CoinTail : MonoBehaviour
     public void Initialize()
     {
         coinTailMesh = coinTailBody.GetComponent<MeshRenderer>();
-        var meshExtents = coinTailMesh.bounds.extents;
-        meshWidth = meshExtents.z;
+        meshWidth = coinTailMesh.bounds.extents.z;
 
         // Cached once, so only alpha ever changes later.
         materialColor = coinTailMesh.sharedMaterial.color;

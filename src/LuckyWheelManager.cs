@@ -96,8 +96,7 @@ public class LuckyWheelManager : MonoBehaviour
     void GiveRewardByAngle() //转盘结束，发奖
     {
         // The cast truncates, and only exact multiples of 60 from -300 to 0 match a case.
-        int angle = (int)startAngle;
-        switch (angle)
+        switch ((int)startAngle)
         {
             case -300:
                 CoinsAdd(coinAmounts[1]);

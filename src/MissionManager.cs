@@ -96,8 +96,7 @@ public class MissionManager : MonoBehaviour
             // just opened.
             levelNum++;
             PlayerPrefs.SetInt(LevelNumPrefs, levelNum);
-            int TempCurrentCoinsAmount = CoinRush.Components.GameComponents.GameCurrencyManager.Instance.CurrentAmount;
-            Debug.Log("原有金币:" + TempCurrentCoinsAmount);
+            Debug.Log("原有金币:" + CoinRush.Components.GameComponents.GameCurrencyManager.Instance.CurrentAmount);
             CoinRush.Components.GameComponents.GameCurrencyManager.Instance.Add(reward_counts[levelNum-1]);
    
             Debug.Log("开宝箱后金币:" + CoinRush.Components.GameComponents.GameCurrencyManager.Instance.CurrentAmount);

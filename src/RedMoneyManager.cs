@@ -356,8 +356,7 @@ public class RedMoneyManager : MonoBehaviour
 
 	private float GetLimitMoney()
 	{
-		float money = 0;
-		return money;
+		return 0f;
 	}
 
 	public void OpenTixianPanel()
@@ -365,8 +364,7 @@ public class RedMoneyManager : MonoBehaviour
 		RedMoneyPanel.SetActive(false);
 		TixianMoneyPanel.SetActive(true);
 
-		RMBMoneyManager rmbmanager = GetComponent<RMBMoneyManager>();
-		rmbmanager.ShowTixianPanel();
+		GetComponent<RMBMoneyManager>().ShowTixianPanel();
 
 	}
 }

@@ -194,8 +194,7 @@ public class SevendayManager : MonoBehaviour
         Debug.Log("签到次数：" + basePanelManager.signNum+ "今天日期:"+ basePanelManager.signData);
         PlayerPrefs.SetString(basePanelManager.SignDataPrefs, basePanelManager.today.ToString());
         PlayerPrefs.SetInt(basePanelManager.SignNumPrefs, basePanelManager.signNum);
-        int money = CoinRush.Components.GameComponents.GameCurrencyManager.Instance.CurrentAmount;
-        Debug.Log("有金币:"+money);
+        Debug.Log("有金币:"+CoinRush.Components.GameComponents.GameCurrencyManager.Instance.CurrentAmount);
         // This leaves signNum one below the saved value; RefreshViewCurrentDay reads it back from
         // PlayerPrefs.
         CoinRush.Components.GameComponents.GameCurrencyManager.Instance.Add(rewardCounts[--basePanelManager.signNum]);
@@ -220,8 +219,7 @@ public class SevendayManager : MonoBehaviour
     {
         int week = (int)dateTime.DayOfWeek;
         week = week == 0 ? 7 : week;
-        DateTime monday = dateTime.AddDays(1 - week);
-        return monday;
+        return dateTime.AddDays(1 - week);
 
     }
     /// <summary>

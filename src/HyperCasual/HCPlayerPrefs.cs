@@ -131,8 +131,7 @@ namespace HyperCasual {
 
             try
             {
-                var saved_binary = Convert.ToInt64(saved_string);
-                return DateTime.FromBinary(saved_binary);
+                return DateTime.FromBinary(Convert.ToInt64(saved_string));
             }
             catch (Exception e)
             {

@@ -23,12 +23,11 @@ namespace CoinRush.Components
         private IEnumerator PerformFade()
         {
             yield return new WaitForSeconds(TimeUntilFade);
-            var gameobject = gameObject;
             System.Action<float> updateCallback = UpdateAlpha;
             var initialState = FadeTarget.color;
             // Tweens alpha from its current value to 0 over FadeTime, then deactivates the
             // tutorial.
-            LeanTween.value(gameobject, updateCallback, initialState.a, 0f, FadeTime)
+            LeanTween.value(gameObject, updateCallback, initialState.a, 0f, FadeTime)
                 .setOnComplete(() => { gameObject.SetActiveState(false); });
         }
 

@@ -81,8 +81,7 @@ namespace CoinRush.Components
 
       // Clearing Follow and LookAt leaves every camera, the tunnel one included, where it is while
       // the coin falls.
-      var iList = GenerateFullCameraTargets();
-      foreach (var target in iList)
+      foreach (var target in GenerateFullCameraTargets())
       {
         var camera = target.GetComponent<CinemachineVirtualCamera>();
         camera.Follow = null;
@@ -115,8 +114,7 @@ namespace CoinRush.Components
     public void InitializeCameras()
     {
       Debug.Log("LevelCameraManager::Initializing Cameras");
-      var iList = GenerateFullCameraTargets();
-      foreach (var target in iList)
+      foreach (var target in GenerateFullCameraTargets())
       {
         var camera = target.GetComponent<CinemachineVirtualCamera>();
         camera.Follow = Coin.Instance.FollowTarget;
@@ -127,8 +125,7 @@ namespace CoinRush.Components
 
     public void ResetVirtualCameras()
     {
-      var iList = GenerateFullCameraTargets();
-      foreach (var target in iList)
+      foreach (var target in GenerateFullCameraTargets())
       {
         var camera = target.GetComponent<CinemachineVirtualCamera>();
         camera.Follow = null;
@@ -176,9 +173,9 @@ namespace CoinRush.Components
     private List<GameObject> GenerateFullCameraTargets()
     {
       var layoutManager = GetComponent<LevelFinishManager>();
-      var iEnumerable = Targets.ToList();
-      iEnumerable.Add(tunnelCam.gameObject);
-      return iEnumerable;
+      var cameraTargets = Targets.ToList();
+      cameraTargets.Add(tunnelCam.gameObject);
+      return cameraTargets;
     }
 
     public void StartFollowingPlayer()

@@ -194,10 +194,8 @@ namespace CoinRush.Components
 
       while (duration > 0.0f)
       {
-        var speed = Coin.Instance.Body.velocity;
-        float vertical_speed = speed.y;
         // Only the horizontal speed is fixed; gravity keeps acting on y.
-        velocity.y = vertical_speed;
+        velocity.y = Coin.Instance.Body.velocity.y;
         Coin.Instance.Body.velocity = velocity;
 
         duration -= Time.deltaTime;

@@ -294,8 +294,7 @@ namespace CoinRush.Components
         /// </summary>
         private void CalculateLevelSize()
         {
-            float endSegmentZPosi = EndSegment.GetComponentInChildren<FinishLine>(true).transform.position.z;
-            LevelSize = endSegmentZPosi - 1;
+            LevelSize = EndSegment.GetComponentInChildren<FinishLine>(true).transform.position.z - 1;
         }
 
         private List<GameObject> CreateLayoutTemplate()

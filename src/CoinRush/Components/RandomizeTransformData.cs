@@ -53,8 +53,7 @@ namespace CoinRush.Components
         {
             // Each axis is drawn from -range to range, so a range of 2 spans 4 units centred on
             // zero.
-            Interval interval = new Interval(-range, range);
-            return interval.GetRandom ();
+            return new Interval(-range, range).GetRandom ();
         }
     }
 }

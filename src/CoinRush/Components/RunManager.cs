@@ -555,7 +555,7 @@ namespace CoinRush.Components
         {
             float coinPos = Coin.Instance.transform.position.z;
             float totalLevelDistance = GetComponent<LevelLayoutManager>().LevelSize;
-            float cpc = (float)coinPos / totalLevelDistance;
+            float cpc = coinPos / totalLevelDistance;
             cpc = cpc >= 0 ? cpc > 1 ? 1 : cpc : 0;
             return (int)((cpc) * 100);
         }

@@ -103,8 +103,7 @@ namespace CoinRush.Data
 			// Both lists share the same order, since final_packages is built index by index from
 			// sorted_packages.
 			int index = final_packages.IndexOf(data);
-			var referneceData = sorted_packages[index];
-			data.Target = Utilities.InstantiateData.Perform(referneceData.Target);
+			data.Target = Utilities.InstantiateData.Perform(sorted_packages[index].Target);
 			return data.Target;
 		}
 

@@ -202,8 +202,7 @@ namespace CoinRush.Logging
 		private static Dictionary<string, object> AddSkinInfo(this Dictionary<string, object> data)
 		{
 			// Falls back to a fixed skin name when no selection has been saved.
-			object skin = PlayerPrefs.HasKey("selected_screen") == true ? PlayerPrefs.GetString("selected_screen") : "NorsaNoMint";
-			data["skinName"] = skin;
+			data["skinName"] = PlayerPrefs.HasKey("selected_screen") == true ? PlayerPrefs.GetString("selected_screen") : "NorsaNoMint";
 
 			return data;
 		}

@@ -26,8 +26,7 @@ namespace CoinRush.Skins
 			uiText.text = string.Format(format, current, total);
 			// Float division, so 3 of 10 fills 0.3. A total of 0 gives an infinite or NaN fill
 			// rather than an exception.
-			float value = (current*1f) / total;
-			fillImage.fillAmount = value;
+			fillImage.fillAmount = (current*1f) / total;
 		}
 	}
 }

@@ -45,9 +45,8 @@ namespace CoinRush.Skins
 		public void WatchSuccess()
 		{
 			UnityEngine.Debug.Log("金币不足，看视频获得金币成功");
-			// The preCoin value is read only for logging; the balance grows by rewardCount.
-			int preCoin = GameCurrencyManager.Instance.CurrentAmount;
-			Debug.Log("看视频前,原有金币:" + preCoin);
+			// The balance before is read only for logging; it grows by rewardCount.
+			Debug.Log("看视频前,原有金币:" + GameCurrencyManager.Instance.CurrentAmount);
 			GameCurrencyManager.Instance.Add(rewardCount);
 			Debug.Log("看视频获得,金币:" + GameCurrencyManager.Instance.CurrentAmount);
 		}

@@ -659,8 +659,7 @@ namespace HyperCasual.PsdkSupport
         /// <returns></returns>
         public bool IsInterstitialVisible()
         {
-            var active = IsPsdkReady  && locationService != null && locationService.IsViewVisible() ;
-            return active;
+            return IsPsdkReady  && locationService != null && locationService.IsViewVisible() ;
         }
 
         private void ResolveShowLocationPromise(bool result)
