@@ -35,11 +35,11 @@ public class CameraController : MonoBehaviour
     {
         if (shaking)
         {
-            float peroid = Mathf.Clamp01((Time.time - shakeStartTime) / currentDuration);
+            float progress = Mathf.Clamp01((Time.time - shakeStartTime) / currentDuration);
 
             // Clamp01 returns exactly 1 once elapsed time reaches the duration, so this exact
             // comparison ends the shake.
-            if (peroid == 1)
+            if (progress == 1)
             {
                 EndShakeCamera();
             }
@@ -47,7 +47,7 @@ public class CameraController : MonoBehaviour
             {
                 // Linear fade: factor 2 at 0.25 progress gives 1.5, so amplitude 1.5 and frequency
                 // 9 with the defaults.
-                float curFactor = currentFactor * (1 - peroid);
+                float curFactor = currentFactor * (1 - progress);
                 noise.m_AmplitudeGain = shakeAmplitude * curFactor;
                 noise.m_FrequencyGain = shakeFrequency * curFactor;
             }

@@ -61,36 +61,36 @@ public class CoinSpawnManager : MonoBehaviour
         var spawnList = new List<SpawnPointData>();
 
         // create 2D Array
-        var tempList = new List<List<int>>();
+        var markedColumns = new List<List<int>>();
 
         var rowIndex = 0;
-        for (var i = 0; i <= rows; i++) tempList.Add(new List<int>());
+        for (var i = 0; i <= rows; i++) markedColumns.Add(new List<int>());
 
         for (var i = 0; i < spawnTable.Count; i++)
         {
             // Integer division already floors. With 4 columns, i = 9 gives row 2, column 1. Zero
             // columns throw once the table is non-empty.
-            rowIndex = (int) Mathf.Floor(i / columns);
+            rowIndex = i / columns;
 
             if (spawnTable[i])
             {
-                tempList[rowIndex].Add(i - rowIndex * columns);
+                markedColumns[rowIndex].Add(i - rowIndex * columns);
             }
         }
 
-        var tempSpawnPoints = new List<Vector2>();
+        var chosenCells = new List<Vector2>();
 
-        for (var i = 0; i < tempList.Count; i++)
+        for (var i = 0; i < markedColumns.Count; i++)
         {
             // The int overload excludes the max, so this is any index of the row.
-            var temp = Random.Range(0, tempList[i].Count);
-            if (tempList[i].Count > 0)
-                tempSpawnPoints.Add(new Vector2(i, tempList[i][temp]));
+            var randomIndex = Random.Range(0, markedColumns[i].Count);
+            if (markedColumns[i].Count > 0)
+                chosenCells.Add(new Vector2(i, markedColumns[i][randomIndex]));
         }
 
-        for (var i = 0; i < tempSpawnPoints.Count; i++)
+        for (var i = 0; i < chosenCells.Count; i++)
         for (var j = 0; j < allSpawnPoints.Count; j++)
-            if (allSpawnPoints[j].gridPosition == tempSpawnPoints[i])
+            if (allSpawnPoints[j].gridPosition == chosenCells[i])
             {
                 spawnList.Add(allSpawnPoints[j]);
                 break;

@@ -62,7 +62,7 @@ public class CoinTail : MonoBehaviour
         return meshWidth;
     }
 
-    public void SetGhost(bool toggle, float transparency)
+    public void SetGhost(bool toggle, float alpha)
     {
         if (toggle)
         {
@@ -74,7 +74,7 @@ public class CoinTail : MonoBehaviour
             collider.enabled = false;
             // sharedMaterial changes every renderer that uses this material.
             coinTailMesh.sharedMaterial.color = new Color(materialColor.r, materialColor.g, materialColor.b,
-                transparency);
+                alpha);
         }
         else
         {
@@ -84,7 +84,7 @@ public class CoinTail : MonoBehaviour
             body.useGravity = true;
             collider.enabled = true;
             coinTailMesh.sharedMaterial.color = new Color(materialColor.r, materialColor.g, materialColor.b,
-                transparency);
+                alpha);
         }
     }
 

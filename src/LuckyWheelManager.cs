@@ -50,26 +50,26 @@ public class LuckyWheelManager : MonoBehaviour
         // Range with int arguments excludes the max, so the roll is 0 to 99. RateControls are
         // compared as ascending bounds; a roll of 0 or one equal to a bound reaches the final
         // else.
-        int randomTime = UnityEngine.Random.Range(0,100);
-        Debug.Log("概率:"+randomTime);
-        if(randomTime > 0 && randomTime < RateControls[0])
+        int roll = UnityEngine.Random.Range(0,100);
+        Debug.Log("概率:"+roll);
+        if(roll > 0 && roll < RateControls[0])
         {
             Debug.Log("index:"+0);
             angleIndex = 0;
      
-        }else if(RateControls[0] < randomTime && randomTime < RateControls[1])
+        }else if(RateControls[0] < roll && roll < RateControls[1])
         {
             Debug.Log("index:"+1);
             angleIndex = 1;
-        }else if(randomTime > RateControls[1] && randomTime < RateControls[2])
+        }else if(roll > RateControls[1] && roll < RateControls[2])
         {
             Debug.Log("index:"+2);
             angleIndex = 2;
-        }else if(randomTime > RateControls[2] && randomTime < RateControls[3])
+        }else if(roll > RateControls[2] && roll < RateControls[3])
         {
             Debug.Log("index:"+3);
             angleIndex = 3;
-        }else if(randomTime > RateControls[3] && randomTime < RateControls[4])
+        }else if(roll > RateControls[3] && roll < RateControls[4])
         {
              angleIndex = 4;
         }else

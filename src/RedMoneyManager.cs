@@ -252,38 +252,38 @@ public class RedMoneyManager : MonoBehaviour
 			PlayerPrefs.SetString("IsSameDay", today);
 		}
 		userMoney = PlayerPrefs.GetFloat("UserMoney");
-		float moneyOrientation = 0;
+		float rewardMoney = 0;
 		if (mRedOpenType == RedOpenType.Shop)
 		{
-			moneyOrientation = shopGiveMoney;
+			rewardMoney = shopGiveMoney;
 		}
 		else if (userMoney < moneyLists[0])
 		{
-			moneyOrientation = UnityEngine.Random.Range(giveMoneyRanges[0], giveMoneyRanges[1]);
+			rewardMoney = UnityEngine.Random.Range(giveMoneyRanges[0], giveMoneyRanges[1]);
 		}
 		else if (userMoney >= moneyLists[0] && userMoney < moneyLists[1])
 		{
-			moneyOrientation = UnityEngine.Random.Range(giveMoneyRanges[2], giveMoneyRanges[3]);
+			rewardMoney = UnityEngine.Random.Range(giveMoneyRanges[2], giveMoneyRanges[3]);
 		}
 		else if (userMoney >= moneyLists[1] && userMoney < moneyLists[2])
 		{
-			moneyOrientation = UnityEngine.Random.Range(giveMoneyRanges[4], giveMoneyRanges[5]);
+			rewardMoney = UnityEngine.Random.Range(giveMoneyRanges[4], giveMoneyRanges[5]);
 		}
 		else if (userMoney >= moneyLists[2] && userMoney <= moneyLists[3])
 		{
-			moneyOrientation = UnityEngine.Random.Range(giveMoneyRanges[6], giveMoneyRanges[7]);
+			rewardMoney = UnityEngine.Random.Range(giveMoneyRanges[6], giveMoneyRanges[7]);
 		}
 		else
 		{
-			moneyOrientation = GetLimitMoney();
+			rewardMoney = GetLimitMoney();
 		}
 
-		moneyOrientation = (float)Math.Round(moneyOrientation, 2);
+		rewardMoney = (float)Math.Round(rewardMoney, 2);
 
-		receive_Money_Text.text = moneyOrientation + "元";
-		Debug.Log("存入 钱：" + moneyOrientation);
+		receive_Money_Text.text = rewardMoney + "元";
+		Debug.Log("存入 钱：" + rewardMoney);
 
-		userMoney = userMoney + moneyOrientation;
+		userMoney = userMoney + rewardMoney;
 
 		//小数点
 		userMoney = (float)Math.Round(userMoney, 2);

@@ -49,9 +49,9 @@ public class SpawnArea : MonoBehaviour
         return weight;
     }
 
-    public void SetWeight(float wg)
+    public void SetWeight(float newWeight)
     {
-        weight = wg;
+        weight = newWeight;
     }
 
     public void SetSpawnAmount(int spawnAmount)
@@ -390,16 +390,16 @@ public class SpawnArea : MonoBehaviour
     /// <summary>
     /// Only the first match is removed and destroyed.
     /// </summary>
-    public void RemoveSpawnPoint(SpawnPoint spawnPoint1)
+    public void RemoveSpawnPoint(SpawnPoint pointToRemove)
     {
         for (int i = 0; i < allSpawnPoints.Count; i++)
         {
             for (int j = 0; j < allSpawnPoints[i].Count; j++)
             {
-                if (allSpawnPoints[i][j] == spawnPoint1)
+                if (allSpawnPoints[i][j] == pointToRemove)
                 {
                     allSpawnPoints[i].RemoveAt(j);
-                    DestroyImmediate(spawnPoint1.gameObject);
+                    DestroyImmediate(pointToRemove.gameObject);
                     return;
                 }
             }

@@ -71,20 +71,20 @@ public class SpawnAreaController : MonoBehaviour
             // This is the same list, so the sort also reorders allSpawnAreas.
             List<SpawnArea> tmpSpawnAreas = allSpawnAreas;
             tmpSpawnAreas.Sort(delegate (SpawnArea p1, SpawnArea p2) { return p2.GetWeight().CompareTo(p1.GetWeight()); }); // Sort list descending
-            int num = 0;
+            int areaIndex = 0;
             // Leftover coins go one at a time from the heaviest area down, wrapping around. In the
             // example, the 50-weight area gets the extra coin.
             while (totalCoinsAllocated < totalSpawnsInLevel) // redistribute coins
             {
-                tmpSpawnAreas[num].SetSpawnAmount(tmpSpawnAreas[num].coinsToSpawn + 1);
+                tmpSpawnAreas[areaIndex].SetSpawnAmount(tmpSpawnAreas[areaIndex].coinsToSpawn + 1);
                 totalCoinsAllocated++;
-                if (num == tmpSpawnAreas.Count - 1)
+                if (areaIndex == tmpSpawnAreas.Count - 1)
                 {
-                    num = 0;
+                    areaIndex = 0;
                 }
                 else
                 {
-                    num++;
+                    areaIndex++;
                 }
             }
         }
@@ -104,9 +104,9 @@ public class SpawnAreaController : MonoBehaviour
         totalNumberOfRows += area.spawnRows;
     }
 
-    private void OnAnnounceTail(bool val, PlayerTailManager tailManager)
+    private void OnAnnounceTail(bool tailEnabled, PlayerTailManager tailManager)
     {
-        if (val)
+        if (tailEnabled)
         {
             tailMgr = tailManager;
         }

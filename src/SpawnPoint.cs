@@ -31,7 +31,7 @@ public class SpawnPoint : MonoBehaviour
     {
         // The world rotation taken before reparenting is reapplied as the local rotation under the
         // new parent.
-        var parentRotation = transform.rotation;
+        var worldRotation = transform.rotation;
         if (parentSpawnArea.isHelperFloor)
         {
             transform.SetParent(parentSpawnArea.transform.parent);
@@ -40,7 +40,7 @@ public class SpawnPoint : MonoBehaviour
         {
             transform.SetParent(hit.transform);
         }
-        transform.localRotation = parentRotation;
+        transform.localRotation = worldRotation;
         // Keeps x and z and sits 0.8 units above the floor point the raycast hit.
         transform.position = new Vector3(position.x, hit.point.y + 0.8f, position.z);
         this.parentSpawnArea = parentSpawnArea;

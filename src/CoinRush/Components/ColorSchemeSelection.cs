@@ -79,19 +79,19 @@ namespace CoinRush.Components
         {
             foreach (var button in Buttons)
             {
-                var state = button.gameObject == sender;
+                var selected = button.gameObject == sender;
                 // Deselects when the same scheme is clicked twice, reverting to the layout scheme.
-                if (state && Scheme == button.Scheme)
+                if (selected && Scheme == button.Scheme)
                 {
-                    state = false;
+                    selected = false;
                     Scheme = null;
                 }
 
-                button.GetComponent<Image>().color = state ? Color.yellow : Color.white;
+                button.GetComponent<Image>().color = selected ? Color.yellow : Color.white;
 
                 // Non-matching buttons leave Scheme unchanged, so only the clicked button can set
                 // it.
-                Scheme = state ? button.Scheme : Scheme;
+                Scheme = selected ? button.Scheme : Scheme;
             }
 
             SetScheme();

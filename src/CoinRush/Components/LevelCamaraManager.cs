@@ -196,9 +196,9 @@ namespace CoinRush.Components
     /// Moves the entry camera holder to the tunnel's entry point before enabling it, then hands
     /// over to the tunnel camera after one second.
     /// </summary>
-    public void StartEnterTunnelCam(LevelEndSegment currentTunel)
+    public void StartEnterTunnelCam(LevelEndSegment endSegment)
     {
-      enterTunnelCamHolder.position = currentTunel.EndTunnelEntryCamStart.position;
+      enterTunnelCamHolder.position = endSegment.EndTunnelEntryCamStart.position;
       playerFollowCam.gameObject.SetActive(true);
       tunnelCam.gameObject.SetActive(false);
       enterTunnelCam.gameObject.SetActiveState(true);

@@ -54,8 +54,8 @@ namespace CoinRush.Components
       coin.targetRatio = 0.0f;
       coin.CoinForwardSpeed = 8.5f;
 
-      var laddersegment = GetComponent<LevelLayoutManager>();
-      var segment = laddersegment.EndSegment;
+      var layoutManager = GetComponent<LevelLayoutManager>();
+      var segment = layoutManager.EndSegment;
 
       segment.CameraEnterTrigger.Entered += HandleEnterCameraRequested;
       segment.CameraTunnelTrigger.Entered += HandleTunnelCameraRequested;

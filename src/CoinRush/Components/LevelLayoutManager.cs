@@ -165,7 +165,7 @@ namespace CoinRush.Components
             if (StartType == RunStartType.Revive)
             {
                 
-                bool start_positon = false;
+                bool start_position_reached = false;
 
                 // With no recorded segment, every segment is built. Otherwise segments are skipped
                 // until one named like the last active segment, but Revive and End are always
@@ -174,10 +174,10 @@ namespace CoinRush.Components
                 while (!target.IsEmpty())
                 {
                     var new_target = target.PopFirst();                   
-                    if (!start_positon)
+                    if (!start_position_reached)
                         if (new_target.transform.name == lastsegment || lastsegment == "NewStart" || lastsegment == "Segment")
-                            start_positon = true;
-                    if(start_positon || new_target.transform.name == "Revive" || new_target.transform.name == CommonSegments.End.name)
+                            start_position_reached = true;
+                    if(start_position_reached || new_target.transform.name == "Revive" || new_target.transform.name == CommonSegments.End.name)
                     {
                         var new_segment = GenerateSegment(new_target)
                             .AddMarkers()

@@ -42,7 +42,7 @@ namespace CoinRush.Components
         /// <summary>
         /// The initial count.
         /// </summary>
-        private float t = 6f;
+        private float timeLeft = 6f;
         
         /// <summary>
         /// Returns true if a timeout to protect against AttemptConsumables calling back multiple times.
@@ -90,14 +90,14 @@ namespace CoinRush.Components
             
             Debug.Log("CheckForReviveOption  1111");
             
-            // Without a ready rewarded video the run fails at once, and t is set to 0 so the t > 0
-            // checks on both revive buttons refuse; timeout keeps Update and retry from failing it
-            // again.
+            // Without a ready rewarded video the run fails at once, and timeLeft is set to 0 so the
+            // timeLeft > 0 checks on both revive buttons refuse; timeout keeps Update and retry from
+            // failing it again.
             if( PSDKWrapper.Instance.IsRVReady()  )
             {
                 Debug.Log("hahahahaha  22222");
                 // Start countdown
-                t = 6f;
+                timeLeft = 6f;
                 // Cleared so that Update fails the run once when this new countdown runs out.
                 timeout = false;
                 counter.gameObject.SetActive(true);
@@ -110,7 +110,7 @@ namespace CoinRush.Components
             {
                 Debug.Log("hahahahaha  333333");
 
-                t = 0f;
+                timeLeft = 0f;
                 Timeout();
                 timeout = true;
             }
@@ -144,20 +144,20 @@ namespace CoinRush.Components
             // while a revive or retry is under way.
             if (!retryClicked && !reviveClicked)
             {
-                t -= Time.deltaTime;
+                timeLeft -= Time.deltaTime;
                 
-                if (t > 0)
+                if (timeLeft > 0)
                 {
                     // The label truncates: 5.9 seconds left shows 5, and the last partial second
                     // shows 0.
-                    counter.text = ((int)t).ToString();
-                    // The fill runs from 1 at the start down to 0; a t of 3 gives 0.5.
-                    fill.fillAmount = (t / 6f);
+                    counter.text = ((int)timeLeft).ToString();
+                    // The fill runs from 1 at the start down to 0; a timeLeft of 3 gives 0.5.
+                    fill.fillAmount = (timeLeft / 6f);
                     // Show retry only in the last 4 seconds
-                    retryButton.SetActive(t<4);
+                    retryButton.SetActive(timeLeft<4);
                 }
                 
-                else if(t < 0 && !timeout && !reviveClicked)
+                else if(timeLeft < 0 && !timeout && !reviveClicked)
                 {
                     Timeout();
                     // Set after Timeout so that the run is failed only once per countdown.
@@ -183,7 +183,7 @@ namespace CoinRush.Components
             
             // Accepted only while the countdown runs; reviveClicked also stops the countdown while
             // the video plays.
-            if(t > 0 && !reviveClicked)
+            if(timeLeft > 0 && !reviveClicked)
             {
                 reviveClicked = true;
                 
@@ -221,7 +221,7 @@ namespace CoinRush.Components
         {
             // Retry is accepted only in the last 4 seconds, which is also when Update shows the
             // button, and not once the countdown has failed the run.
-            if(t < 4 && !timeout && !retryClicked  && !reviveClicked)
+            if(timeLeft < 4 && !timeout && !retryClicked  && !reviveClicked)
             {
                 retryClicked = true;
                 Timeout();
@@ -234,7 +234,7 @@ namespace CoinRush.Components
         public void ClickedReviveWithCurrency()
         {
 	        // Coins are spent only while the countdown runs and no revive has begun.
-	        if(t > 0 && !reviveClicked)
+	        if(timeLeft > 0 && !reviveClicked)
             {
                 int currentCoins = GameCurrencyManager.Instance.CurrentAmount;
                 

@@ -46,7 +46,7 @@ namespace CoinRush.Components
         /// Holds the name of the segment last handled, so repeated EnteringSegment calls for the
         /// same segment count only once.
         /// </summary>
-        private string segmentReseter = string.Empty;
+        private string lastHandledSegment = string.Empty;
         private string lastActiveSegment;
         private string preLastActiveSegment = string.Empty;
 
@@ -352,9 +352,9 @@ namespace CoinRush.Components
         /// </summary>
         void SetSegmentName(Segment lastSegment)
         {
-            if (segmentReseter != lastSegment.transform.name)
+            if (lastHandledSegment != lastSegment.transform.name)
             {
-                segmentReseter = lastSegment.transform.name;
+                lastHandledSegment = lastSegment.transform.name;
                 if (GetLastActiveSegment() != lastSegment.transform.name)
                 {
                     segmentIndex += 1;
@@ -433,7 +433,7 @@ namespace CoinRush.Components
         private void ResetCoin()
         {
             Coin.Instance.Reset();
-            segmentReseter = string.Empty;
+            lastHandledSegment = string.Empty;
             lastActiveSegment = string.Empty;
             SetPreviousLastActiveSegment("StartSegment");
             SetLastActiveSegment("StartSegment");
@@ -454,7 +454,7 @@ namespace CoinRush.Components
         {
             CoinRevived();
             Coin.Instance.Reset();
-            segmentReseter = string.Empty;
+            lastHandledSegment = string.Empty;
             SetPreviousLastActiveSegment("StartSegment");
             if (ConsecutiveRuns == 0)
             {
@@ -555,9 +555,9 @@ namespace CoinRush.Components
         {
             float coinPos = Coin.Instance.transform.position.z;
             float totalLevelDistance = GetComponent<LevelLayoutManager>().LevelSize;
-            float cpc = coinPos / totalLevelDistance;
-            cpc = cpc >= 0 ? cpc > 1 ? 1 : cpc : 0;
-            return (int)((cpc) * 100);
+            float completedFraction = coinPos / totalLevelDistance;
+            completedFraction = completedFraction >= 0 ? completedFraction > 1 ? 1 : completedFraction : 0;
+            return (int)((completedFraction) * 100);
         }
         private IEnumerator HandleRunCompleted()
         {
@@ -663,7 +663,7 @@ namespace CoinRush.Components
             Coin.Instance.SetCoinAlive(false);
             Coin.Instance.CancelInvoke();
             Coin.Instance.Reset();
-            segmentReseter = string.Empty;
+            lastHandledSegment = string.Empty;
             lastActiveSegment = string.Empty;
             SetPreviousLastActiveSegment("StartSegment");
             SetLastActiveSegment("StartSegment");
@@ -682,7 +682,7 @@ namespace CoinRush.Components
             Coin.Instance.SetCoinAlive(false);
             Coin.Instance.CancelInvoke();
             Coin.Instance.Reset();
-            segmentReseter = string.Empty;
+            lastHandledSegment = string.Empty;
             lastActiveSegment = string.Empty;
             SetPreviousLastActiveSegment("StartSegment");
             SetLastActiveSegment("StartSegment");

@@ -57,8 +57,8 @@ namespace CoinRush.Components
 
 		void RefreshColor() {
 			var layout = Run.GetComponent<LevelLayoutManager>();
-			bool color = layout.TestIndexes.Contains(Index);
-			GetComponent<Image>().color = color ? Color.yellow : Color.white;
+			bool selected = layout.TestIndexes.Contains(Index);
+			GetComponent<Image>().color = selected ? Color.yellow : Color.white;
 		}
 
 	}

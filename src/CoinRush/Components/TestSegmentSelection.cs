@@ -22,8 +22,8 @@ namespace CoinRush.Components
 		/// is selected.
 		/// </summary>
 		public void CreateNewLayout() {
-			var lim = Run.GetComponent<LevelInterfaceManager>();
-			if (!lim.LevelCompletedMenu.activeSelf) {
+			var interfaceManager = Run.GetComponent<LevelInterfaceManager>();
+			if (!interfaceManager.LevelCompletedMenu.activeSelf) {
 				var layout = this.Run.GetComponent<LevelLayoutManager>();
 				if (layout.TestIndexes.Count > 0) {
 					DebugLevelRefresh.Perform();

@@ -13,12 +13,12 @@ namespace CoinRush.Extensions
 		/// </summary>
 		public static LevelSegmentListData GetPackage(this List<LevelSegmentListData> list, int roll)
 		{
-			int count = 0;
+			int weightSum = 0;
 
 			for (int i = 0; i < list.Count; i++)
 			{
-				count += list[i].Weight;
-				if (count >= roll)
+				weightSum += list[i].Weight;
+				if (weightSum >= roll)
 					return list[i];
 			}
 			Debug.LogWarningFormat("Given roll [{0}] exceeds list weights; returning last value", roll);

@@ -29,19 +29,19 @@ namespace CoinRush.Extensions
 
 		public static void UpdateChildMaterials(Transform target, Material material)
 		{
-			var scripts = target.GetComponentsInChildren<Renderer>();
-			foreach (var script in scripts)
+			var renderers = target.GetComponentsInChildren<Renderer>();
+			foreach (var renderer in renderers)
 			{
-				script.material = material;
+				renderer.material = material;
 			}
 		}
 
 		public static void UpdateMaterial(Transform target, Material material)
 		{
-			var scripts = target.GetComponents<Renderer>();
-			foreach (var script in scripts)
+			var renderers = target.GetComponents<Renderer>();
+			foreach (var renderer in renderers)
 			{
-				script.material = material;
+				renderer.material = material;
 			}
 		}
 	}

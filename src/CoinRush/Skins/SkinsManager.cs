@@ -36,7 +36,7 @@ namespace CoinRush.Skins
         private List<SkinView> _skinViews;
         private int skinsCount;
 
-        private List<GameObject> allViewLists;
+        private List<GameObject> allViewObjects;
 
         /// <summary>
         /// Built on first read from the children of skinViewParent; if none exist yet, the grid is
@@ -136,7 +136,7 @@ namespace CoinRush.Skins
         /// </summary>
         private void Awake()
         {
-            allViewLists= new List<GameObject>();
+            allViewObjects= new List<GameObject>();
             allViews = new List<SkinView>();
             allViews.AddRange(skinViews);
             allViews.AddRange(premiumSkinViews);
@@ -144,7 +144,7 @@ namespace CoinRush.Skins
             skinsCount = allViews.Count;
             foreach (var skinView in allViews)
             {
-                allViewLists.Add(skinView.gameObject);
+                allViewObjects.Add(skinView.gameObject);
                 skinView.CoinClicked += SkinView_OnClick;
             }
             //刚开始进来隐藏红包
@@ -153,16 +153,16 @@ namespace CoinRush.Skins
         
         /// <summary>
         /// Hides the "Hongbao" view when it is listed (LoadToGrid already leaves it inactive and
-        /// unlisted). Removing from allViews but not allViewLists shifts every later index in
-        /// allViews by one relative to allViewLists.
+        /// unlisted). Removing from allViews but not allViewObjects shifts every later index in
+        /// allViews by one relative to allViewObjects.
         /// </summary>
         public void RefreshPremiumSkinView()
         {
-            int hongbao = allViewLists.FindIndex(view => view.name == "Hongbao");
-            if (hongbao < 0)
+            int hongbaoIndex = allViewObjects.FindIndex(view => view.name == "Hongbao");
+            if (hongbaoIndex < 0)
                 return;
-            allViews.RemoveAt(hongbao);
-            allViewLists[hongbao].SetActive(false);
+            allViews.RemoveAt(hongbaoIndex);
+            allViewObjects[hongbaoIndex].SetActive(false);
         }
 
         private void OnEnable()

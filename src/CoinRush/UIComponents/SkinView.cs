@@ -72,13 +72,13 @@ namespace CoinRush.UIComponents
         /// Keeps at most one state object active: the previous one is hidden before the new one is
         /// shown.
         /// </summary>
-        void ActivateState(GameObject skin)
+        void ActivateState(GameObject state)
         {
             if (currentSkinState != null)
             {
                 currentSkinState.SetActive(false);
             }
-            currentSkinState = skin;
+            currentSkinState = state;
             currentSkinState.SetActive(true);
         }
 

@@ -480,14 +480,14 @@ namespace HyperCasual.PsdkSupport
 
 
         // Application came from either NewSession or fresh restart.
-        public void OnPsdkResumed(AppLifeCycleResumeState rs)
+        public void OnPsdkResumed(AppLifeCycleResumeState resumeState)
         {
-            NativeLog("PSDKWrapper OnPsdkResumed state=" + rs);
+            NativeLog("PSDKWrapper OnPsdkResumed state=" + resumeState);
 
             // Every branch tells the psdk the app is ready (when AppIsReady is set); the two
             // resume kinds differ only in which return-from-background event fires and in skipping
             // it on the very first resume.
-            if (rs == AppLifeCycleResumeState.ALCRS_RESTART_APP)
+            if (resumeState == AppLifeCycleResumeState.ALCRS_RESTART_APP)
             {
                 NativeLog("OnPsdkResumed.AppRestart");
                 sessionStartRequiredAfterResume = true;
@@ -504,7 +504,7 @@ namespace HyperCasual.PsdkSupport
                     ReturnFromBackgroundRestartApp();
                 }
             }
-            else if (rs == AppLifeCycleResumeState.ALCRS_NEW_SESSION)
+            else if (resumeState == AppLifeCycleResumeState.ALCRS_NEW_SESSION)
             {
                 NativeLog("OnPsdkResumed.NewSession");
                 // new session resume
@@ -522,7 +522,7 @@ namespace HyperCasual.PsdkSupport
             }
             else
             {
-                NativeLog("OnPsdkResumed." + rs);
+                NativeLog("OnPsdkResumed." + resumeState);
                 TellPsdkAppIsReady();
             }
         }
