@@ -51,7 +51,6 @@ public class SpawnAreaController : MonoBehaviour
         }
 
         int totalCoinsAllocated = 0;
-        float currentTotalWeight = 0;
         //Generate Weights
         for (int i = 0; i < allSpawnAreas.Count; i++)
         {

@@ -69,7 +69,6 @@ namespace CoinRush.Components
 
     void EnteringSegment(object sender, System.EventArgs args)
     {
-      var targetOri = playerFollowCam.Follow;
       playerFollowCam.GetComponent<TransformReset>().ResetToSaved();
       playerFollowCam.gameObject.SetActiveState(true);
     }
@@ -172,7 +171,6 @@ namespace CoinRush.Components
     /// </summary>
     private List<GameObject> GenerateFullCameraTargets()
     {
-      var layoutManager = GetComponent<LevelFinishManager>();
       var cameraTargets = Targets.ToList();
       cameraTargets.Add(tunnelCam.gameObject);
       return cameraTargets;
